@@ -1,0 +1,12 @@
+/// <summary>
+/// The refill amount is a per-prefab inspector value serialized by Unity.
+/// </summary>
+public class EnergyRefill : Modifier
+{
+    public float _refillPercent;
+
+    protected override void ProcessEffect()
+    {
+
+    }
+}

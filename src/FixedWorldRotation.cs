@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FixedWorldRotation : MonoBehaviour
+{
+    public Vector3 _worldRotation;
+
+    private void Update()
+    {
+        transform.rotation = Quaternion.Euler(_worldRotation);
+    }
+}
