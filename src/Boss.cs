@@ -2,15 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-#region Delegates --------------------------------------
-public static class BossDelegates
-{
-	public delegate void OnBossBattleBegin (Boss boss);
-	public delegate void OnBossBattleEnd (Boss boss);
-	public delegate void OnBossHealthUpdate (Boss boss);
-}
-#endregion
-
 public class Boss : Obstacle 
 {
 	public static event BossDelegates.OnBossBattleBegin _onBattleBegin;

@@ -155,9 +155,9 @@ public class EntityManager : MonoBase
 		mActiveEntities.Add(entity);
 		if (blockSpawnArea)
 		{
-			// Blocks the entity's collider width on the x axis so the next spawns avoid that lane
+			// Blocks the entity's collider width on the y axis so the next spawns avoid that lane
 			// until the unblock delay passes.
-			MinMax spawnArea = new MinMax((entity.pCollider.bounds.min.x), (entity.pCollider.bounds.max.x));
+			MinMax spawnArea = new MinMax((entity.pCollider.bounds.min.y), (entity.pCollider.bounds.max.y));
 
 			BlockSpawnArea(spawnArea);
 			mTotalSpawnWeight += entity._spawnWeight;

@@ -2,14 +2,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using AvUI;
-using Store;
 using UnityEngine.Advertisements;
 
 /// <summary>
 /// Main Menu
 /// </summary>
-public class MainMenu : AvUI.AvUI
+public class MainMenu : AvUI
 {
 	
 	private const string PARENT_NAME    					= "_SuitsParent";
@@ -87,7 +85,7 @@ public class MainMenu : AvUI.AvUI
         }
 
         // Check for gifts
-        if( GameManager.pInstance.pPreviousGameState == default(GameManager.GameState) )
+        if( GameManager.pInstance.pPreviousGameState == default(GameState) )
         {
             ShowSeasonalGiftDialog();
         }

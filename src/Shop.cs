@@ -188,7 +188,7 @@ public class Shop : AvUI
 
         float cost = mItemInCart._cost;
 
-        if((Category)mItemInCart._categoryID == Category.UPGRADES)
+        if((Category)mItemInCart._categoryID == Category.MODIFIER_UPGRADE)
         {
             int count = InventoryManager.pInstance.GetCount(mItemInCart._itemID);
 
@@ -242,7 +242,7 @@ public class Shop : AvUI
 
         // The count is read after AddItem, so it already includes this purchase. The achievement
         // fires only when it equals _maxCount exactly.
-        if((Category)mItemInCart._categoryID == Category.UPGRADES)
+        if((Category)mItemInCart._categoryID == Category.MODIFIER_UPGRADE)
         {
             int count = InventoryManager.pInstance.GetCount(mItemInCart._itemID);
 

@@ -61,21 +61,21 @@ public class ShopMenuItem : AvUI
 
 			// A currency type matching none of the three cases keeps whatever sprite is already
 			// set.
-			if(item._currencyType == (int)Currency.COIN) {
+			if(item._currencyType == (int)CurrencyType.COIN) {
 				mImgCurrency.sprite = _coinSprite;
 			}
-			else if(item._currencyType == (int)Currency.GEM) {
+			else if(item._currencyType == (int)CurrencyType.GEM) {
 				mImgCurrency.sprite = _gemSprite;
 			}
-			else if(item._currencyType == (int)Currency.DOLLAR) {
+			else if(item._currencyType == (int)CurrencyType.DOLLAR) {
 				mImgCurrency.sprite = _dollarSprite;
 
 			}
 
-			if(item._categoryID == (int)Category.HOVERBOARDS) {
+			if(item._categoryID == (int)Category.MODIFIER_UPGRADE) {
 				mUpgradeRect.gameObject.SetActive(true);
 
-				// Hoverboards have three upgrade slots; the owned count from the inventory is the
+				// Upgrades have three upgrade slots; the owned count from the inventory is the
 				// number already bought.
 				int maxUpgrades = 3;
 

@@ -45,7 +45,7 @@ public class Utilities
         cameraShake._removeAfterShake = true;
 	}
 
-	public static void ShowFloatingText(string text, Vector3 position, float scale, float duration = -1)
+	public static void ShowFloatingText(string text, Vector3 position, float scale = 1f, float duration = -1)
 	{
 		GameObject floatingTextRes = Resources.Load("Prefabs/FloatingTextCanvas") as GameObject;
 		GameObject floatingTextCanvas = (GameObject)MonoBehaviour.Instantiate(floatingTextRes); 

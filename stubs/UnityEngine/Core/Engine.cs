@@ -1,0 +1,424 @@
+// Stand-in for the engine: the run API for the host and the tests (settings, frames, scenes, input), the frame loop,
+// the scene's root objects, object life cycle (Awake/OnEnable/Start/OnDisable/OnDestroy) and message dispatch by name.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static partial class Engine
+    {
+        // ---- Settings (Reset puts them back to these defaults) ----
+        public static string ResourcesFolder { get; set; }
+        public static string SaveFolder { get; set; }
+        public static RuntimePlatform Platform { get; set; }
+        public static int ScreenWidth { get; set; }
+        public static int ScreenHeight { get; set; }
+        public static bool IsDebugBuild { get; set; }
+        public static float FixedStep { get; set; }
+        public static Action<string> Log { get; set; }
+        public static bool QuitRequested { get; set; }
+        public static Vector3 Acceleration { get; set; }
+        public static int FrameCount { get; private set; }
+
+        static readonly List<GameObject> roots = new List<GameObject>();
+        static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
+        static string pendingScene;
+        static AsyncOperation pendingSceneOp;
+        internal static float sceneLoadTime;
+
+        static partial void UiFrameBegin();
+        static partial void UiFrameEnd();
+        static partial void UiReset();
+
+        static Engine() => SetDefaults();
+
+        static void SetDefaults()
+        {
+            ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
+            SaveFolder = Path.Combine(AppContext.BaseDirectory, "SaveData");
+            Platform = RuntimePlatform.Android;
+            ScreenWidth = 1280;
+            ScreenHeight = 720;
+            IsDebugBuild = true;
+            FixedStep = 1f / 30;
+            Log = Console.WriteLine;
+            QuitRequested = false;
+            Acceleration = Vector3.zero;
+        }
+
+        // Destroys every object (OnDisable/OnDestroy run), clears scenes, time, input, GUI and UI state,
+        // puts the settings back to their defaults and reloads PlayerPrefs.
+        public static void Reset()
+        {
+            foreach (GameObject root in roots.ToArray()) DestroyNow(root);
+            roots.Clear();
+            destroyQueue.Clear();
+            pendingScene = null;
+            pendingSceneOp = null;
+            FrameCount = 0;
+            sceneLoadTime = 0;
+            SceneManager.Reset();
+            Time.Reset();
+            Input.Reset();
+            Application.Reset();
+            PhysicsWorld.Reset();
+            Resources.Reset();
+            Random.InitState(1);
+            SetDefaults();
+            PlayerPrefs.Load();
+            Purchasing.Store.Pays = false;
+            UiReset();
+        }
+
+        public static void PressKey(KeyCode key) => Input.QueueKey(key);
+
+        // Loads Resources "Scenes/<name>" now, as a scene change does at the end of a frame.
+        public static void LoadScene(string name)
+        {
+            pendingScene = null;
+            LoadSceneNow(name);
+        }
+
+        public static void Frames(int n)
+        {
+            for (int i = 0; i < n && !QuitRequested; i++) Frame();
+        }
+
+        public static void Seconds(float s) => Frames((int)Math.Ceiling(s / FixedStep - 1e-4));
+
+        // Time -> Start -> physics -> Update -> Invoke and coroutines -> OnGUI -> end-of-frame coroutines
+        // -> pending Destroy -> pending scene load.
+        public static void Frame()
+        {
+            FrameCount++;
+            Time.unscaledDeltaTime = FixedStep;
+            Time.unscaledTime += FixedStep;
+            Time.deltaTime = FixedStep * Time.timeScale;
+            Time.time += Time.deltaTime;
+            Input.BeginFrame();
+
+            foreach (MonoBehaviour b in Behaviours()) if (Runs(b) && !b.started) CallStart(b);
+            PhysicsWorld.Step();
+            foreach (MonoBehaviour b in Behaviours())
+            {
+                if (Runs(b) && !b.started) CallStart(b);
+                if (Runs(b)) Call(b, "Update");
+            }
+
+            foreach (MonoBehaviour b in Behaviours())
+            {
+                if (b.destroyed) continue;
+                RunInvokes(b);
+                if (b.gameObject.activeInHierarchy)
+                    foreach (Coroutine co in b.coroutines.ToArray()) if (co.Ready) co.Step();
+            }
+
+            UiFrameBegin();
+            foreach (MonoBehaviour b in Behaviours()) if (Runs(b) && b.started) Call(b, "OnGUI");
+            UiFrameEnd();
+
+            foreach (MonoBehaviour b in Behaviours())
+                if (!b.destroyed && b.gameObject.activeInHierarchy)
+                    foreach (Coroutine co in b.coroutines.ToArray()) if (co.endOfFrame && !co.done) co.Step();
+
+            ProcessDestroys();
+            if (pendingScene != null)
+            {
+                string name = pendingScene;
+                AsyncOperation op = pendingSceneOp;
+                pendingScene = null;
+                try { LoadSceneNow(name); }
+                catch (Exception e) { Debug.LogError($"Scene '{name}' couldn't be loaded: {e.Message}"); }
+                op.isDone = true;
+            }
+        }
+
+        static bool Runs(MonoBehaviour b) =>
+            !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy && b.gameObject.IsLive;
+
+        static void CallStart(MonoBehaviour b)
+        {
+            b.started = true;
+            Call(b, "Start");
+        }
+
+        static void RunInvokes(MonoBehaviour b)
+        {
+            if (b.invokes.Count == 0) return;
+            foreach (var inv in b.invokes.ToArray())
+            {
+                if (inv.at > Time.time || b.destroyed) continue;
+                b.invokes.Remove(inv);
+                CallMethod(b, inv.method, null, false, out bool found);
+                if (!found) Debug.LogError($"Trying to Invoke method: {b.GetType().Name}.{inv.method} couldn't be called.");
+            }
+        }
+
+        // ---- Scene roots ----
+
+        // The live root objects of the scene, in order (a copy).
+        public static GameObject[] RootObjects() => roots.FindAll(r => !r.destroyed).ToArray();
+
+        internal static List<GameObject> AllLiveObjects()
+        {
+            var list = new List<GameObject>();
+            foreach (GameObject root in roots.ToArray()) AddTree(root, list);
+            return list;
+        }
+
+        static void AddTree(GameObject go, List<GameObject> list)
+        {
+            if (go.destroyed) return;
+            list.Add(go);
+            foreach (Transform child in go.transform.children) AddTree(child.gameObject, list);
+        }
+
+        static List<MonoBehaviour> Behaviours()
+        {
+            var list = new List<MonoBehaviour>();
+            foreach (GameObject go in AllLiveObjects())
+                foreach (Component c in go.components)
+                    if (c is MonoBehaviour mb && !mb.destroyed) list.Add(mb);
+            return list;
+        }
+
+        // Puts a new root object into the scene and wakes it if active.
+        internal static void AddRoot(GameObject go)
+        {
+            AddRootRaw(go);
+            if (go.activeInHierarchy) Activate(go);
+        }
+
+        internal static void AddRootRaw(GameObject go)
+        {
+            go.inScene = true;
+            if (!roots.Contains(go)) roots.Add(go);
+        }
+
+        internal static void RemoveRoot(GameObject go) => roots.Remove(go);
+        internal static int RootIndex(GameObject go) => roots.IndexOf(go);
+        internal static void SetRootIndex(GameObject go, int index)
+        {
+            if (!roots.Remove(go)) return;
+            roots.Insert(Math.Max(0, Math.Min(index, roots.Count)), go);
+        }
+
+        // ---- Life cycle ----
+
+        // The object has become active in the hierarchy: Awake (once) and OnEnable on its subtree.
+        internal static void Activate(GameObject go)
+        {
+            if (go.destroyed || !go.activeInHierarchy || !go.IsLive) return;
+            foreach (Component c in go.components.ToArray()) ActivateComponent(c);
+            foreach (Transform child in go.transform.children.ToArray()) Activate(child.gameObject);
+        }
+
+        internal static void ActivateComponent(Component c)
+        {
+            if (c.destroyed || !c.gameObject.activeInHierarchy || !c.gameObject.IsLive) return;
+            if (c is MonoBehaviour mb)
+            {
+                if (!mb.awoken)
+                {
+                    mb.awoken = true;
+                    Call(mb, "Awake");
+                }
+                if (mb.enabled && !mb.onEnableCalled && !mb.destroyed && mb.gameObject.activeInHierarchy)
+                {
+                    mb.onEnableCalled = true;
+                    Call(mb, "OnEnable");
+                }
+            }
+            else if (c is AudioSource a && a.enabled && a.playOnAwake && a.clip != null) a.Play();
+            else if (c is Animator an) an.Restart();
+        }
+
+        // The subtree has become inactive (or is being destroyed): OnDisable, and its coroutines stop.
+        internal static void Deactivate(GameObject go)
+        {
+            foreach (Component c in go.components.ToArray())
+                if (c is MonoBehaviour mb)
+                {
+                    DisableBehaviour(mb);
+                    mb.StopAllCoroutines();
+                }
+            foreach (Transform child in go.transform.children.ToArray()) Deactivate(child.gameObject);
+        }
+
+        internal static void DisableBehaviour(MonoBehaviour mb)
+        {
+            if (!mb.onEnableCalled) return;
+            mb.onEnableCalled = false;
+            Call(mb, "OnDisable");
+        }
+
+        internal static void QueueDestroy(Object obj, float delay) => destroyQueue.Add((obj, Time.time + delay));
+
+        static void ProcessDestroys()
+        {
+            for (int round = 0; round < 10; round++)
+            {
+                var due = destroyQueue.FindAll(d => d.at <= Time.time);
+                if (due.Count == 0) return;
+                destroyQueue.RemoveAll(d => d.at <= Time.time);
+                foreach (var d in due) DestroyNow(d.obj);
+            }
+        }
+
+        internal static void DestroyNow(Object o)
+        {
+            if (o is null || o.destroyed) return;
+            switch (o)
+            {
+                case GameObject go:
+                    bool live = go.IsLive;
+                    if (live) Deactivate(go);
+                    if (live) CallOnDestroy(go);
+                    if (go.destroyed) return;
+                    Transform t = go.transform;
+                    if (t.parentRef is null) roots.Remove(go);
+                    else t.parentRef.children.Remove(t);
+                    MarkDestroyed(go);
+                    break;
+                case Transform _:
+                    Debug.LogError("Destroying the transform component is not permitted; destroy the GameObject instead.");
+                    break;
+                case Component c:
+                    if (c is MonoBehaviour mb)
+                    {
+                        if (c.gameObject.IsLive)
+                        {
+                            DisableBehaviour(mb);
+                            if (mb.awoken) Call(mb, "OnDestroy");
+                        }
+                        mb.StopAllCoroutines();
+                        mb.invokes.Clear();
+                    }
+                    c.gameObject.components.Remove(c);
+                    c.destroyed = true;
+                    break;
+                default:
+                    o.destroyed = true;
+                    break;
+            }
+        }
+
+        static void CallOnDestroy(GameObject go)
+        {
+            foreach (Component c in go.components.ToArray())
+                if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, "OnDestroy");
+            foreach (Transform child in go.transform.children.ToArray()) CallOnDestroy(child.gameObject);
+        }
+
+        static void MarkDestroyed(GameObject go)
+        {
+            foreach (Transform child in go.transform.children.ToArray()) MarkDestroyed(child.gameObject);
+            foreach (Component c in go.components)
+            {
+                if (c is MonoBehaviour mb)
+                {
+                    mb.StopAllCoroutines();
+                    mb.invokes.Clear();
+                }
+                c.destroyed = true;
+            }
+            go.destroyed = true;
+        }
+
+        // ---- Scenes ----
+
+        internal static AsyncOperation QueueSceneLoad(string name)
+        {
+            pendingScene = name;
+            pendingSceneOp = new AsyncOperation();
+            return pendingSceneOp;
+        }
+
+        // Destroys every root not kept by DontDestroyOnLoad, builds the scene's view, wakes it, raises sceneLoaded.
+        static void LoadSceneNow(string name)
+        {
+            List<GameObject> objects = ViewReader.ReadScene("Scenes/" + name);
+            foreach (GameObject root in roots.ToArray())
+                if (!root.keepOnLoad) DestroyNow(root);
+            SceneManager.active = new Scene { name = name };
+            sceneLoadTime = Time.time;
+            foreach (GameObject go in objects) AddRootRaw(go);
+            foreach (GameObject go in objects) if (go.activeInHierarchy) Activate(go);
+            SceneManager.RaiseSceneLoaded(SceneManager.active);
+        }
+
+        // ---- Messages by name: the most derived declaration, public or private ----
+
+        static readonly Dictionary<(Type, string, Type, bool), MethodInfo> methodCache = new Dictionary<(Type, string, Type, bool), MethodInfo>();
+
+        // A message: an IEnumerator result runs as a coroutine (as Start may be one).
+        internal static bool Call(MonoBehaviour mb, string name, object arg = null, bool hasArg = false)
+        {
+            object result = CallMethod(mb, name, arg, hasArg, out bool found);
+            if (result is IEnumerator e && !mb.destroyed) mb.StartCoroutine(e);
+            return found;
+        }
+
+        internal static object CallMethod(object target, string name, object arg, bool hasArg, out bool found)
+        {
+            MethodInfo m = FindMethod(target.GetType(), name, arg?.GetType(), hasArg);
+            found = m != null;
+            if (m == null) return null;
+            try
+            {
+                return m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+                return null;
+            }
+        }
+
+        static MethodInfo FindMethod(Type type, string name, Type argType, bool hasArg)
+        {
+            var key = (type, name, argType, hasArg);
+            if (methodCache.TryGetValue(key, out MethodInfo cached)) return cached;
+            MethodInfo found = null;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
+            {
+                MethodInfo zero = null, one = null;
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name != name || m.IsGenericMethodDefinition) continue;
+                    ParameterInfo[] ps = m.GetParameters();
+                    if (ps.Length == 0) zero = zero ?? m;
+                    else if (hasArg && ps.Length == 1 &&
+                             (argType == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsAssignableFrom(argType)))
+                        one = one ?? m;
+                }
+                found = one ?? zero;
+                if (found != null) break;
+            }
+            methodCache[key] = found;
+            return found;
+        }
+
+        internal static bool SendMessage(GameObject go, string name, object arg, bool hasArg, bool requireReceiver = true)
+        {
+            bool found = false;
+            if (!go.destroyed && go.activeInHierarchy)
+                foreach (Component c in go.components.ToArray())
+                    if (c is MonoBehaviour mb && !mb.destroyed) found |= Call(mb, name, arg, hasArg);
+            if (!found && requireReceiver) Debug.LogError($"SendMessage {name} has no receiver!");
+            return found;
+        }
+
+        internal static void SendMessageUpwards(GameObject go, string name, object arg)
+        {
+            bool found = false;
+            for (Transform t = go.transform; t != null; t = t.parent)
+                found |= SendMessage(t.gameObject, name, arg, arg != null, false);
+            if (!found) Debug.LogError($"SendMessage {name} has no receiver!");
+        }
+    }
+}
