@@ -243,13 +243,12 @@ public class EntityManager : MonoBase
 		{
 			for(int i=mActiveEntities.Count-1; i>=0; i--)
 			{
-				// Boss and its subclasses survive a revive; everything else is cleaned up without
-				// firing the weight subtraction.
+				// Boss and its subclasses survive a revive; everything else is cleaned up, and its
+				// destroy event subtracts its weight.
 				if (mActiveEntities[i].GetType() != typeof(Boss)
 					&& !mActiveEntities[i].GetType().IsSubclassOf(typeof(Boss)))
 				{
 					mActiveEntities[i].Cleanup();
-					mActiveEntities.RemoveAt(i);
 				}
 			}
 		}

@@ -232,20 +232,21 @@ public class LevelManager : MonoBase
 
         float speed = mBaseGameSpeed;
 
-        Modifier modifier;
-        if (mIsReady && ModifierController.pInstance.HasActiveModifier(ModifierType.SPEED, out modifier))
+        // The modifier and skill checks need the suit, which exists once the level has started up.
+        if (mIsReady)
         {
-            speed += speed * ((GameSpeed)modifier)._speedChangePercent / 100.0f;
-        }
+            Modifier modifier;
+            if (ModifierController.pInstance.HasActiveModifier(ModifierType.SPEED, out modifier))
+            {
+                speed += speed * ((GameSpeed)modifier)._speedChangePercent / 100.0f;
+            }
 
-        if (mIsReady && _playerController.pCurrentSuit._skill.pIsActive)
-        {
             Skill skill = _playerController.pCurrentSuit._skill;
-            if (skill is TimeWarp)
+            if (skill.pIsActive && skill is TimeWarp)
             {
                 speed *= ((TimeWarp)skill)._timeSlowValue;
             }
-            else if (skill is Phase)
+            else if (skill.pIsActive && skill is Phase)
             {
                 speed *= ((Phase)skill)._speedChangeValue;
             }
