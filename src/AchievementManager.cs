@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Unlocks achievements on the game services, each once. The achievements set in the view each
-/// have an EventTracker that unlocks them when it completes; its progress is saved at level end
-/// and comes back at boot. Kept across scene loads.
+/// have an EventTracker that unlocks them when it completes; its progress is saved when a run's
+/// result screen shows and comes back at boot. Kept across scene loads.
 /// </summary>
 public class AchievementManager : MonoBase
 {
@@ -50,13 +50,15 @@ public class AchievementManager : MonoBase
             achievement._tracker.Init(tracker => Handle_onTrackerComplete(name), saveData);
         }
 
-        // After the trackers' Init, so trackers that reset at level end have done so when saved.
-        LevelManager._onLevelEnd += SaveProgress;
+        // The result screen shows after level end (where limited trackers reset), and it is where
+        // travel trackers count the run's distance; subscribed after the trackers' Init, so they
+        // have counted when saved.
+        ResultScreen._onShowResultScreen += SaveProgress;
     }
 
     void OnDestroy()
     {
-        LevelManager._onLevelEnd -= SaveProgress;
+        ResultScreen._onShowResultScreen -= SaveProgress;
     }
 
     /// <summary>

@@ -79,7 +79,8 @@ public class ScoreManager : MonoBase
         {
             mBestDistance = distance;
             GameSaveUtil.SetValue(BEST_DISTANCE_KEY, mBestDistance);
-            AvGameServices.ReportScore((long)distance);
+            // Rounded as the result screen shows it.
+            AvGameServices.ReportScore(Mathf.RoundToInt(distance));
         }
     }
 }

@@ -154,11 +154,11 @@ public class Shop : AvUI
 
                 if(currencyType == CurrencyType.COIN)
                 {
-                    canAffordItem = (InventoryManager.pInstance.GetNumCoins() >= item._cost);
+                    canAffordItem = (InventoryManager.pInstance.GetNumCoins() >= GetCost(item));
                 }
                 else
                 {
-                    canAffordItem = (InventoryManager.pInstance.GetNumGems() >= item._cost);
+                    canAffordItem = (InventoryManager.pInstance.GetNumGems() >= GetCost(item));
                 }
                 
                 if(canAffordItem)
@@ -186,25 +186,7 @@ public class Shop : AvUI
 
         message = message.Replace("_ITEM_NAME_", mItemInCart._name);
 
-        float cost = mItemInCart._cost;
-
-        if((Category)mItemInCart._categoryID == Category.MODIFIER_UPGRADE)
-        {
-            int count = InventoryManager.pInstance.GetCount(mItemInCart._itemID);
-
-            int nextCount = count + 1;
-
-            string param = "Upgrade#x#_Cost";
-
-            // The key comes from the level about to be bought, so owning 2 gives nextCount 3 and
-            // the key "Upgrade3_Cost". int.Parse throws if that value is missing or not an
-            // integer.
-            string actualParam = param.Replace("#x#", nextCount.ToString());
-
-            cost = int.Parse(ItemData.GetParam(mItemInCart._itemID,actualParam));
-        }
-
-        message = message.Replace("_COST_", cost.ToString());
+        message = message.Replace("_COST_", GetCost(mItemInCart).ToString());
 
         CurrencyType currencyType = (CurrencyType)mItemInCart._currencyType;
 
@@ -216,19 +198,47 @@ public class Shop : AvUI
         Utilities.ShowConfirmationDB(string.Empty,message,OnConfirmBuy);
     }
 
+    /// <summary>
+    /// An upgrade costs the price of the level about to be bought; anything else its item's cost.
+    /// </summary>
+    float GetCost(Item item)
+    {
+        float cost = item._cost;
+
+        if((Category)item._categoryID == Category.MODIFIER_UPGRADE)
+        {
+            int count = InventoryManager.pInstance.GetCount(item._itemID);
+
+            int nextCount = count + 1;
+
+            string param = "Upgrade#x#_Cost";
+
+            // The key comes from the level about to be bought, so owning 2 gives nextCount 3 and
+            // the key "Upgrade3_Cost". int.Parse throws if that value is missing or not an
+            // integer.
+            string actualParam = param.Replace("#x#", nextCount.ToString());
+
+            cost = int.Parse(ItemData.GetParam(item._itemID,actualParam));
+        }
+
+        return cost;
+    }
+
     void OnConfirmBuy()
     {
+        int cost = (int)GetCost(mItemInCart);
+
         InventoryManager.pInstance.AddItem(mItemInCart._itemID);
 
         if(mItemInCart._currencyType == (int)CurrencyType.COIN)
         {
-            InventoryManager.pInstance.RemoveCoins((int)mItemInCart._cost);
+            InventoryManager.pInstance.RemoveCoins(cost);
 
             AudioManager.pInstance.PlayCoinPurchaseSfx();
         }
         else
         {
-            InventoryManager.pInstance.RemoveGems((int)mItemInCart._cost);
+            InventoryManager.pInstance.RemoveGems(cost);
 
             AudioManager.pInstance.PlayCreditPurchaseSfx();
         }

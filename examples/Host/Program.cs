@@ -9,7 +9,7 @@ using UnityStandardAssets.CrossPlatformInput;
 
 static class Program
 {
-    const string HELP = "commands: frames N | wait SECONDS | tap WIDGET | drag WIDGET DX DY | key Space|Escape|BackQuote"
+    const string HELP = "commands: frames N | wait SECONDS | tap WIDGET [N] | drag WIDGET DX DY | key Space|Escape|BackQuote"
         + " | axis Vertical VALUE | accel X Y Z | type TEXT | click CAPTION | screen | quit";
 
     static int Main(string[] args)
@@ -50,7 +50,7 @@ static class Program
         {
             case "frames": Engine.Frames(int.Parse(rest)); return true;
             case "wait": Engine.Seconds(Number(rest)); return true;
-            case "tap": Report(Engine.Tap(rest), rest); Engine.Frame(); return true;
+            case "tap": Report(Engine.Tap(a[0], a.Length > 1 ? int.Parse(a[1]) : 0), rest); Engine.Frame(); return true;
             case "drag": Report(Engine.Drag(a[0], Number(a[1]), Number(a[2])), a[0]); Engine.Frame(); return true;
             case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Engine.Frame(); return true;
             case "axis": CrossPlatformInputManager.SetAxis(a[0], Number(a[1])); return true;

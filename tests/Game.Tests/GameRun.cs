@@ -16,6 +16,10 @@ public abstract class GameRun : IDisposable
 
     protected void Boot(bool firstLaunchDone = true)
     {
+        LeaveRun();
+        // The game's static debug flags start off, as in a new process.
+        Console._isGodModeOn = false;
+        InputManager._enableAccelerometer = false;
         Engine.Reset();
         Engine.SaveFolder = mSaveFolder;
         Engine.Log = line => mLog.Add(line);
@@ -34,8 +38,19 @@ public abstract class GameRun : IDisposable
         return Engine.DescribeScreen();
     }
 
+    // A run is left the way the game leaves it, so the HUD's static subscriptions end with it.
+    private static void LeaveRun()
+    {
+        if (GameManager.pInstance != null && GameManager.pInstance.pLevelManager != null)
+        {
+            GameManager.pInstance.QuitCurrentLevel();
+            Engine.Frames(2);
+        }
+    }
+
     public void Dispose()
     {
+        LeaveRun();
         Engine.Reset();
         try { Directory.Delete(mSaveFolder, true); } catch (IOException) { }
     }

@@ -118,7 +118,8 @@ namespace UnityEngine
             }
 
             UiFrameBegin();
-            foreach (MonoBehaviour b in Behaviours()) if (Runs(b) && b.started) Call(b, "OnGUI");
+            // As the engine does, GUI.changed starts false in each behaviour's OnGUI.
+            foreach (MonoBehaviour b in Behaviours()) if (Runs(b) && b.started) { GUI.changed = false; Call(b, "OnGUI"); }
             UiFrameEnd();
 
             foreach (MonoBehaviour b in Behaviours())

@@ -51,12 +51,13 @@ namespace UnityEngine
         /// <summary>
         /// Presses and releases the topmost reachable active object of that name: pointer down and up go to the
         /// first object from it upwards that handles pointer down, then its Button clicks if interactable. As a touch
-        /// does, it also counts as a mouse press at the object's position during the next frame.
+        /// does, it also counts as a mouse press at the object's position during the next frame. An index from 1 up
+        /// picks that match in screen order instead (rows of a list share their widgets' names).
         /// </summary>
-        public static bool Tap(string widgetName)
+        public static bool Tap(string widgetName, int index = 0)
         {
             ReleaseHeld();
-            GameObject target = FindReachable(widgetName);
+            GameObject target = FindReachable(widgetName, index);
             if (target == null)
                 return false;
 
@@ -145,16 +146,19 @@ namespace UnityEngine
                 Send<IPointerUpHandler>(held, h => h.OnPointerUp(data));
         }
 
-        // The last match in hierarchy order (drawn on top) under no CanvasGroup that blocks raycasts off.
-        private static GameObject FindReachable(string name)
+        // The last match in hierarchy order (drawn on top), or the index-th from 1, under no CanvasGroup that blocks
+        // raycasts off.
+        private static GameObject FindReachable(string name, int index = 0)
         {
-            GameObject found = null;
+            List<GameObject> found = new List<GameObject>();
             foreach (GameObject root in RootObjects())
-                FindReachable(root.transform, name, ref found);
-            return found;
+                FindReachable(root.transform, name, found);
+            if (index > found.Count)
+                return null;
+            return index > 0 ? found[index - 1] : found.Count > 0 ? found[found.Count - 1] : null;
         }
 
-        private static void FindReachable(Transform t, string name, ref GameObject found)
+        private static void FindReachable(Transform t, string name, List<GameObject> found)
         {
             GameObject go = t.gameObject;
             if (!go.activeSelf)
@@ -163,9 +167,9 @@ namespace UnityEngine
             if (group != null && group.enabled && !group.blocksRaycasts)
                 return;
             if (go.name == name)
-                found = go;
+                found.Add(go);
             for (int i = 0; i < t.childCount; i++)
-                FindReachable(t.GetChild(i), name, ref found);
+                FindReachable(t.GetChild(i), name, found);
         }
 
         // Like the engine's event routing: the first object from go upwards with an enabled handler of type T.

@@ -115,7 +115,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    public class Slider : Selectable, IDragHandler
     {
         public class SliderEvent : UnityEvent<float> { }
 
@@ -145,6 +145,14 @@ namespace UnityEngine.UI
                 mValue = newValue;
                 mOnValueChanged.Invoke(newValue);
             }
+        }
+
+        /// <summary>
+        /// A drag across the slider's width (its RectTransform's sizeDelta.x) moves it from minValue to maxValue.
+        /// </summary>
+        public void OnDrag(PointerEventData eventData)
+        {
+            value += eventData.delta.x / ((RectTransform)transform).sizeDelta.x * (maxValue - minValue);
         }
     }
 
