@@ -13,12 +13,6 @@ public class AchievementTests : GameRun
         PlayGames.Reset();
     }
 
-    private void Tap(string widget)
-    {
-        Assert.True(Engine.Tap(widget), widget);
-        Engine.Frame();
-    }
-
     private static int Asked(string request)
     {
         return PlayGames.Requests.Count(r => r == request);
@@ -27,15 +21,6 @@ public class AchievementTests : GameRun
     private static EventTracker Tracker(string achievement)
     {
         return AchievementManager.pInstance._achievements.Find(a => a._name == achievement)._tracker;
-    }
-
-    private void StartRun()
-    {
-        Tap("BtnStartGame");
-        Engine.Seconds(8);
-        Engine.Tap("BtnClose");
-        Engine.Seconds(4);
-        Assert.True(GameManager.pInstance.pLevelManager.pIsPlaying);
     }
 
     // Buys the last upgrade row still for sale on the shop's upgrades tab, three times: one upgrade to its max.
@@ -66,20 +51,15 @@ public class AchievementTests : GameRun
         BuyAnUpgradeToItsMax();
         Assert.Equal(3, InventoryManager.pInstance.GetCount(17));
         Assert.Equal(1, Asked("unlock CgkIach_i_got_the_power"));
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        AssertNoExceptions();
     }
 
     [Fact]
     public void J18_ACollectTrackerCompletesAtItsCountOfCoinsAndUnlocks()
     {
-        Boot();
         StartRun();
         // A run's coin groups alone fall short of 100, so the cheat panel adds a chest worth 60 in the suit's lane.
-        Engine.PressKey(KeyCode.BackQuote);
-        Engine.TypeText("cheats");
-        Engine.Frame();
-        Engine.ClickCaption("Process");
-        Engine.Frame();
+        OpenCheats();
         Engine.TypeText("60");
         Engine.Frame();
         Engine.ClickCaption("Spawn Coins");
@@ -91,13 +71,12 @@ public class AchievementTests : GameRun
         }
         Assert.True(coins.IsEventComplete());
         Assert.Equal(1, Asked("unlock CgkIach_coin_collector"));
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        AssertNoExceptions();
     }
 
     [Fact]
     public void J18_ATrackersProgressSurvivesANewBoot_TheBestDistanceGoesToTheLeaderboard()
     {
-        Boot();
         StartRun();
         LevelManager level = GameManager.pInstance.pLevelManager;
         for (int i = 0; i < 300 && !Screen().Contains("[ResultScreen]"); i++)

@@ -7,7 +7,7 @@ using Xunit;
 /// BossSpawner) and come once the screen is clear; the suit's laser and missiles and the boss's attacks meet through
 /// physics.
 /// </summary>
-public class BossTests : LevelRun
+public class BossTests : GameRun
 {
     private static Boss TheBoss()
     {

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -7,68 +6,6 @@ using Xunit;
 /// </summary>
 public class ConsoleTests : GameRun
 {
-    private void OpenConsole()
-    {
-        Engine.PressKey(KeyCode.BackQuote);
-        Engine.Frame();
-    }
-
-    // As a player: types into the console's field, presses Process, and looks at the next frame.
-    private void Command(string text)
-    {
-        Engine.TypeText(text);
-        Engine.Frame();
-        Engine.ClickCaption("Process");
-        Engine.Frame();
-        Engine.Frame();
-    }
-
-    // From the menu into a playing run (first run: the joystick help is closed to start the countdown).
-    private void StartRun()
-    {
-        Boot();
-        Engine.Tap("BtnStartGame");
-        Engine.Seconds(8);
-        Engine.Tap("BtnClose");
-        Engine.Seconds(4);
-        Assert.True(GameManager.pInstance.pLevelManager.pIsPlaying);
-    }
-
-    // Clicks a caption, then looks at the next frame (the GUI draws a click's outcome one frame late).
-    private void Click(string caption)
-    {
-        Engine.ClickCaption(caption);
-        Engine.Frame();
-        Engine.Frame();
-    }
-
-    // The one entity of type T that a click on the panel's caption puts in the level.
-    private static T Spawn<T>(string caption) where T : Entity
-    {
-        T[] before = EntitySpawner.pParentTransform.GetComponentsInChildren<T>();
-        Engine.ClickCaption(caption);
-        Engine.Frame();
-        return EntitySpawner.pParentTransform.GetComponentsInChildren<T>().Except(before).Single();
-    }
-
-    // Plays until the entity is gone; returns what was at stake in its last frame (before, after).
-    private static (float, float) UntilGone(Entity entity, System.Func<float> value)
-    {
-        float before = value();
-        for (int i = 0; i < 600 && entity != null; i++)
-        {
-            before = value();
-            Engine.Frame();
-        }
-        Assert.True(entity == null);
-        return (before, value());
-    }
-
-    private static Player ThePlayer()
-    {
-        return GameManager.pInstance.pLevelManager.pPlayerController;
-    }
-
     [Fact]
     public void J19_ConsoleRunsTypedCommands()
     {
@@ -107,8 +44,7 @@ public class ConsoleTests : GameRun
     public void J20_CheatPanelSpawnsCoinsAndGodModeStopsDamage()
     {
         StartRun();
-        OpenConsole();
-        Command("cheats");
+        OpenCheats();
         Assert.Contains("button: Spawn Coins", Screen());
         Assert.DoesNotContain("window: Console", Screen());
 
@@ -117,16 +53,13 @@ public class ConsoleTests : GameRun
         CoinChest chest = Spawn<CoinChest>("Spawn Coins");
         Assert.Equal(300, chest._coinValue);
         // The suit holds still on the chest's lane: the frame the chest goes, its 300 coins arrive.
-        (float coinsBefore, float coinsAfter) = UntilGone(chest, () => InventoryManager.pInstance.GetNumCoins());
-        Assert.Equal(coinsBefore + 300, coinsAfter);
+        Assert.Equal(300, UntilGone(chest, () => InventoryManager.pInstance.GetNumCoins())[0]);
 
         // An asteroid from the panel hurts; with God Mode on the next one does not.
-        (float healthBefore, float healthAfter) = UntilGone(Spawn<Obstacle>("Spawn Entity"), () => ThePlayer().pCurrentHealth);
-        Assert.True(healthAfter < healthBefore);
+        Assert.True(UntilGone(Spawn<Obstacle>("Spawn Entity"), () => ThePlayer.pCurrentHealth)[0] < 0);
         Click("God Mode : Off");
         Assert.Contains("toggle: God Mode : On [on]", Screen());
-        (healthBefore, healthAfter) = UntilGone(Spawn<Obstacle>("Spawn Entity"), () => ThePlayer().pCurrentHealth);
-        Assert.True(healthAfter >= healthBefore);
+        Assert.True(UntilGone(Spawn<Obstacle>("Spawn Entity"), () => ThePlayer.pCurrentHealth)[0] >= 0);
         Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]"));
     }
 
@@ -164,8 +97,7 @@ public class ConsoleTests : GameRun
         StartRun();
         OpenConsole();
         Command("log 1");
-        OpenConsole();
-        Command("cheats");
+        OpenCheats();
         Assert.Contains("window: Log", Screen());
         Assert.Contains("button: Spawn Coins", Screen());
 
@@ -182,15 +114,14 @@ public class ConsoleTests : GameRun
     public void Cheats_DropdownChoiceIsTheModifierThatSpawns()
     {
         StartRun();
-        OpenConsole();
-        Command("cheats");
+        OpenCheats();
         Click("Magnet");
         Assert.Contains("choice: [Magnet] | Freeze | GameSpeed", Screen());
         Click("Freeze");
         Assert.DoesNotContain("choice: ", Screen());
         Assert.Contains("button: Freeze", Screen());
 
-        UntilGone(Spawn<MysteryBox>("Spawn Modifier"), () => 0);
+        UntilGone(Spawn<MysteryBox>("Spawn Modifier"));
         Engine.Frame();
         Assert.True(ModifierController.pInstance.HasActiveModifier(ModifierType.FREEZE));
         Assert.Contains("\"Frozen\"", Screen());
@@ -200,8 +131,7 @@ public class ConsoleTests : GameRun
     public void Cheats_SpeedStepsByHalfAndStopsAtZero()
     {
         StartRun();
-        OpenConsole();
-        Command("cheats");
+        OpenCheats();
         LevelManager level = GameManager.pInstance.pLevelManager;
         float speed = level.pCurrentGameSpeed;
         Click("Increase Speed");
@@ -216,8 +146,7 @@ public class ConsoleTests : GameRun
     public void Cheats_CoinFieldKeepsSixDigitsOnly()
     {
         StartRun();
-        OpenConsole();
-        Command("cheats");
+        OpenCheats();
         Engine.TypeText("3a0 coins");
         Engine.Frame();
         Engine.Frame();

@@ -8,40 +8,6 @@ using Xunit;
 /// </summary>
 public class FlowTests : GameRun
 {
-    private LevelManager Level
-    {
-        get { return GameManager.pInstance.pLevelManager; }
-    }
-
-    /// <summary>Taps a widget the player can reach, then lets a frame pass.</summary>
-    private void Press(string widget)
-    {
-        Assert.True(Engine.Tap(widget), widget);
-        Engine.Frame();
-    }
-
-    /// <summary>Types a command into the debug console (BackQuote opens and closes it).</summary>
-    private void Command(string command)
-    {
-        Engine.PressKey(KeyCode.BackQuote);
-        Engine.Frame();
-        Engine.TypeText(command);
-        Engine.ClickCaption("Process");
-        Engine.Frame();
-        Engine.PressKey(KeyCode.BackQuote);
-        Engine.Frame();
-    }
-
-    /// <summary>Play from the menu: the suit drops, the level loads, the joystick help (first run) and the countdown pass.</summary>
-    private void StartRun()
-    {
-        Press("BtnStartGame");
-        Engine.Seconds(3);
-        Engine.Tap("BtnClose");
-        Engine.Seconds(3.5f);
-        Assert.True(Level.pIsPlaying);
-    }
-
     /// <summary>Flies on until the obstacles have worn the health down and the revive screen shows.</summary>
     private void PlayUntilDeath()
     {
@@ -53,11 +19,6 @@ public class FlowTests : GameRun
         Assert.False(Level.pIsPlaying);
     }
 
-    private void AssertNoExceptions()
-    {
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
-    }
-
     [Fact]
     public void J2_FirstLaunchShowsTheStoryThenTheGift_ASecondBootNoStory()
     {
@@ -66,14 +27,14 @@ public class FlowTests : GameRun
         Assert.Contains("ImgPage01", Screen());
         Assert.DoesNotContain("[SeasonalGift]", Screen());
 
-        Press("BtnNext");
+        Tap("BtnNext");
         Assert.Contains("ImgPage02", Screen());
         Assert.DoesNotContain("ImgPage01", Screen());
 
-        Press("BtnNext");
+        Tap("BtnNext");
         Assert.DoesNotContain("[StoryScreen]", Screen());
         Assert.Contains("[SeasonalGift]", Screen());
-        Press("BtnClose");
+        Tap("BtnClose");
         Assert.DoesNotContain("[SeasonalGift]", Screen());
 
         // The same save: no story; the gift is offered on each boot until it has been rewarded.
@@ -86,10 +47,9 @@ public class FlowTests : GameRun
     [Fact]
     public void J12_PauseStopsTimeAndItsButtonsResumeRestartGoHomeAndFlipTheVolumes()
     {
-        Boot();
         StartRun();
 
-        Press("BtnPause");
+        Tap("BtnPause");
         Assert.Contains("[PauseMenu]", Screen());
         Assert.Equal(GameState.PAUSED, GameManager.pInstance.pCurrentGameState);
         float elapsed = Level.pElapsedTime;
@@ -98,25 +58,25 @@ public class FlowTests : GameRun
         Assert.Equal(elapsed, Level.pElapsedTime);
         Assert.Equal(distance, Level.pDistanceCovered);
 
-        Press("BtnSoundOn");
+        Tap("BtnSoundOn");
         Assert.Equal(0f, PlayerData.pInstance.pSFXVolume);
         Assert.Contains("BtnSoundOff: button", Screen());
         Assert.DoesNotContain("BtnSoundOn: button", Screen());
-        Press("BtnMusicOn");
+        Tap("BtnMusicOn");
         Assert.Equal(0f, PlayerData.pInstance.pMusicVolume);
-        Press("BtnMusicOff");
+        Tap("BtnMusicOff");
         Assert.Equal(1f, PlayerData.pInstance.pMusicVolume);
         Assert.Contains("BtnMusicOn: button", Screen());
 
-        Press("BtnResume");
+        Tap("BtnResume");
         Engine.Seconds(1);
         Assert.DoesNotContain("[PauseMenu]", Screen());
         Assert.Equal(GameState.PLAYING, GameManager.pInstance.pCurrentGameState);
         Assert.True(Level.pElapsedTime > elapsed);
 
         LevelManager firstRun = Level;
-        Press("BtnPause");
-        Press("BtnRestart");
+        Tap("BtnPause");
+        Tap("BtnRestart");
         Engine.Seconds(1);
         Assert.NotSame(firstRun, Level);
         Assert.Equal(GameState.PLAYING, GameManager.pInstance.pCurrentGameState);
@@ -125,8 +85,8 @@ public class FlowTests : GameRun
         Engine.Seconds(4);
         Assert.True(Level.pIsPlaying);
 
-        Press("BtnPause");
-        Press("BtnHome");
+        Tap("BtnPause");
+        Tap("BtnHome");
         Engine.Seconds(1);
         Assert.Equal(GameState.MENU, GameManager.pInstance.pCurrentGameState);
         Assert.Contains("BtnStartGame: button", Screen());
@@ -139,13 +99,13 @@ public class FlowTests : GameRun
     public void J13_DeathOffersARevive_GemsAndVideoContinue_TimeoutShowsTheResults()
     {
         Boot();
-        Command("addgems 7");
-        StartRun();
+        EnterCommand("addgems 7");
+        Play();
 
         PlayUntilDeath();
         Assert.Contains("TxtGemsOnHand: \"7\"", Screen());
         Assert.Contains("TxtRequiredGems: \"5\"", Screen());
-        Press("BtnUseGem");
+        Tap("BtnUseGem");
         Assert.DoesNotContain("[ReviveScreen]", Screen());
         Assert.Equal(2, InventoryManager.pInstance.GetNumGems());
         Assert.True(Level.pIsPlaying);
@@ -153,10 +113,10 @@ public class FlowTests : GameRun
         // Too few gems: the gem button is disabled and a tap on it changes nothing.
         PlayUntilDeath();
         Assert.Contains("BtnUseGem: button (disabled)", Screen());
-        Press("BtnUseGem");
+        Tap("BtnUseGem");
         Assert.Contains("[ReviveScreen]", Screen());
         Assert.Equal(2, InventoryManager.pInstance.GetNumGems());
-        Press("BtnWatchVideoAd");
+        Tap("BtnWatchVideoAd");
         Assert.DoesNotContain("[ReviveScreen]", Screen());
         Assert.Equal(2, InventoryManager.pInstance.GetNumGems());
         Assert.True(Level.pIsPlaying);
@@ -172,7 +132,7 @@ public class FlowTests : GameRun
         int coins = InventoryManager.pInstance.GetNumCoins();
         Assert.True(coins > 0);
 
-        Press("BtnHome");
+        Tap("BtnHome");
         Engine.Seconds(1);
         Assert.Equal(GameState.MENU, GameManager.pInstance.pCurrentGameState);
         Assert.Contains("BtnStartGame: button", Screen());
@@ -187,14 +147,14 @@ public class FlowTests : GameRun
     public void J21_ASecondBootKeepsMoneyItemsEquippedSuitAndTrailVolumesAndFlags()
     {
         Boot();
-        Command("addcoins 20000");
-        Command("addgems 100");
+        EnterCommand("addcoins 20000");
+        EnterCommand("addgems 100");
 
         // A second suit bought and equipped; a trail bought in its purchase box (and so equipped); music off.
         foreach (string widget in new[] { "BtnSuitSelection", "BtnNextSuit", "BtnBuySuit", "BtnYes", "BtnOk", "BtnEquipSuit",
             "BtnBuy", "BtnBuy", "BtnOk", "BtnBack", "BtnSettings", "BtnMusicOn" })
         {
-            Press(widget);
+            Tap(widget);
         }
 
         int suit = PlayerData.pInstance.GetEquippedSuit();
@@ -224,7 +184,7 @@ public class FlowTests : GameRun
     {
         Boot();
 
-        Press("BtnSettings");
+        Tap("BtnSettings");
         Assert.Contains("[SettingsScreen]", Screen());
         Engine.PressKey(KeyCode.Escape);
         Engine.Frame();
@@ -235,7 +195,7 @@ public class FlowTests : GameRun
         Engine.PressKey(KeyCode.Escape);
         Engine.Frame();
         Assert.Contains("Are you sure you want to exit", Screen());
-        Press("BtnNo");
+        Tap("BtnNo");
         Assert.DoesNotContain("[AvDialogBox]", Screen());
         Engine.PressKey(KeyCode.Escape);
         Engine.Frame();
@@ -245,17 +205,17 @@ public class FlowTests : GameRun
         Assert.False(Engine.QuitRequested);
 
         // A notification's Ok closes it and leaves the shop open.
-        Press("BtnShop");
-        Press("BtnBuy");
+        Tap("BtnShop");
+        Tap("BtnBuy");
         Assert.Contains("BtnOk: button", Screen());
-        Press("BtnOk");
+        Tap("BtnOk");
         Assert.DoesNotContain("[AvDialogBox]", Screen());
         Assert.Contains("[Shop]", Screen());
         Engine.PressKey(KeyCode.Escape);
         Engine.Frame();
         Assert.DoesNotContain("[Shop]", Screen());
 
-        StartRun();
+        Play();
         Engine.PressKey(KeyCode.Escape);
         Engine.Frame();
         Assert.Contains("[PauseMenu]", Screen());
@@ -265,12 +225,12 @@ public class FlowTests : GameRun
         Assert.DoesNotContain("[PauseMenu]", Screen());
         Assert.Equal(GameState.PLAYING, GameManager.pInstance.pCurrentGameState);
 
-        Press("BtnPause");
-        Press("BtnHome");
+        Tap("BtnPause");
+        Tap("BtnHome");
         Engine.Seconds(1);
         Engine.PressKey(KeyCode.Escape);
         Engine.Frame();
-        Press("BtnYes");
+        Tap("BtnYes");
         Assert.True(Engine.QuitRequested);
         AssertNoExceptions();
     }
@@ -278,10 +238,9 @@ public class FlowTests : GameRun
     [Fact]
     public void Results_AVideoNotShownEndsTheRun_RestartRunsAfresh_AShorterRunShowsNoNewBest()
     {
-        Boot();
         StartRun();
         PlayUntilDeath();
-        Press("BtnWatchVideoAd");
+        Tap("BtnWatchVideoAd");
         PlayUntilDeath();
         // The ads stand-in always plays the video to the end; this is its outcome when it could not be shown.
         GameManager.pInstance.RewardedAdCallback(false);
@@ -291,7 +250,7 @@ public class FlowTests : GameRun
         Assert.Contains("ImgNewBest", Screen());
         Assert.Equal(GameState.COMPLETE, GameManager.pInstance.pCurrentGameState);
 
-        Press("BtnRestart");
+        Tap("BtnRestart");
         Engine.Seconds(1);
         Assert.Equal(GameState.PLAYING, GameManager.pInstance.pCurrentGameState);
         Assert.DoesNotContain("[ResultScreen]", Screen());
@@ -305,7 +264,7 @@ public class FlowTests : GameRun
         Assert.True(Level.pDistanceCovered < best);
         Assert.Contains("[ResultScreen]", Screen());
         Assert.DoesNotContain("ImgNewBest", Screen());
-        Press("BtnHome");
+        Tap("BtnHome");
         Engine.Seconds(1);
         AssertNoExceptions();
     }
@@ -313,23 +272,22 @@ public class FlowTests : GameRun
     [Fact]
     public void QuittingARun_KeepsItsCoins_ButMissilesArePerRun_NeverCarriedOrSaved()
     {
-        Boot();
         StartRun();
         int start = InventoryManager.pInstance.GetNumMissiles();
         Assert.True(start > 0);
-        Press("BtnMissile");
+        Tap("BtnMissile");
         Assert.Contains("TxtMissileCount: \"" + (start - 1) + "\"", Screen());
         Engine.Seconds(20);
 
-        Press("BtnPause");
-        Press("BtnHome");
+        Tap("BtnPause");
+        Tap("BtnHome");
         Engine.Seconds(1);
-        StartRun();
+        Play();
         Assert.Contains("TxtMissileCount: \"" + start + "\"", Screen());
         int coins = InventoryManager.pInstance.GetNumCoins();
         Assert.True(coins > 0);
-        Press("BtnPause");
-        Press("BtnHome");
+        Tap("BtnPause");
+        Tap("BtnHome");
         Engine.Seconds(1);
 
         Boot();
@@ -344,7 +302,7 @@ public class FlowTests : GameRun
         Boot();
         List<string> calls = new List<string>();
         InventoryManager.pInstance.AddListener(InventoryManager.GEMS_ITEM_ID, (newValue, delta) => calls.Add(newValue + "/" + delta));
-        Command("addgems 7");
+        EnterCommand("addgems 7");
         InventoryManager.pInstance.RemoveGems(10);
         Engine.Frame();
 

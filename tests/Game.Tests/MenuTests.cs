@@ -23,6 +23,6 @@ public class MenuTests : GameRun
         Assert.Equal("_SuitsParent", MainMenu.pInstance.pCurrentSuit.transform.parent.name);
         Assert.DoesNotContain("[LoadingScreen]", Screen());
         Assert.Contains("BtnStartGame: button", Screen());
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        AssertNoExceptions();
     }
 }

@@ -9,7 +9,7 @@ using Xunit;
 /// J9: mystery boxes and the modifiers they give (each kind, coin multiplier, EMP, clear skies) and the rules
 /// the modifier controller keeps (one of a kind, what an active one ignores, death, leaving the level).
 /// </summary>
-public class ModifierTests : LevelRun
+public class ModifierTests : GameRun
 {
     private string mModifierCaption = "Magnet";
 
@@ -250,7 +250,7 @@ public class ModifierTests : LevelRun
         Engine.Frame();
         Engine.Tap("BtnHome");
         Engine.Seconds(3);
-        Play(201);
+        Play();
         Assert.False(Active(ModifierType.EMP));
         Assert.Contains("BtnAbility: button\n", Screen());
         Engine.PressKey(KeyCode.Space);

@@ -13,55 +13,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class RunTests : GameRun
 {
-    public RunTests()
-    {
-        // A static of the game's console: it outlives Engine.Reset.
-        Console._isGodModeOn = false;
-    }
-
-    private static LevelManager Level
-    {
-        get { return GameManager.pInstance.pLevelManager; }
-    }
-
-    private static Player ThePlayer
-    {
-        get { return Level.pPlayerController; }
-    }
-
-    /// <summary>Types a command into the debug console (BackQuote opens it; "cheats" closes it for the panel).</summary>
-    private static void Command(string command)
-    {
-        Engine.PressKey(KeyCode.BackQuote);
-        Engine.Frame();
-        Engine.TypeText(command);
-        Engine.ClickCaption("Process");
-        Engine.Frame();
-        if (command != "cheats")
-        {
-            Engine.PressKey(KeyCode.BackQuote);
-            Engine.Frame();
-        }
-    }
-
-    /// <summary>BtnStartGame, then frames until the level has started up.</summary>
-    private static void LoadLevel()
-    {
-        Engine.Tap("BtnStartGame");
-        for (int i = 0; i < 600 && !LevelManager.pIsReady; i++) Engine.Frame();
-        Engine.Frame();
-        Assert.True(LevelManager.pIsReady);
-    }
-
-    /// <summary>From the menu into play: the first run's joystick help is closed, the countdown passes.</summary>
-    private static void StartRun()
-    {
-        LoadLevel();
-        Engine.Tap("BtnClose");
-        Engine.Seconds(3.2f);
-        Assert.True(Level.pIsPlaying);
-    }
-
     private static EntitySpawner Spawner(string name)
     {
         return GameObject.Find(name).GetComponent<EntitySpawner>();
@@ -87,31 +38,9 @@ public class RunTests : GameRun
         return obj;
     }
 
-    /// <summary>The cheat panel's "Spawn Entity" (its first entity, an asteroid); the panel spawns after Update, so
-    /// its asteroid is the newest.</summary>
-    private static Obstacle SpawnFromCheatPanel()
-    {
-        Engine.ClickCaption("Spawn Entity");
-        Engine.Frame();
-        return Entities().OfType<Obstacle>().OrderBy(o => o.GetInstanceID()).Last();
-    }
-
     private static Entity[] Entities()
     {
         return EntitySpawner.pParentTransform.GetComponentsInChildren<Entity>();
-    }
-
-    /// <summary>Plays until the entity is gone; gives how much each value changed in its last frame.</summary>
-    private static float[] UntilGone(Entity entity, params Func<float>[] values)
-    {
-        float[] before = values.Select(v => v()).ToArray();
-        for (int i = 0; i < 900 && entity != null; i++)
-        {
-            before = values.Select(v => v()).ToArray();
-            Engine.Frame();
-        }
-        Assert.True(entity == null);
-        return values.Select((v, i) => v() - before[i]).ToArray();
     }
 
     /// <summary>An EventTracker (as achievements use) for these obstacle ids; the list counts its updates.</summary>
@@ -127,11 +56,6 @@ public class RunTests : GameRun
     private static float HealthMeter()
     {
         return GameObject.Find("ImgHealthFill").transform.localScale.x;
-    }
-
-    private void AssertNoExceptions()
-    {
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
     }
 
     [Fact]
@@ -183,7 +107,6 @@ public class RunTests : GameRun
     [Fact]
     public void J5_CoinsGemsAndChestsFlownIntoAddToTheLevelTheHudAndTheInventory()
     {
-        Boot();
         StartRun();
 
         // A coin line as CoinSpawner places it, a gem as GemBlockSpawner places its blocks' gems, a chest as
@@ -212,9 +135,8 @@ public class RunTests : GameRun
     [Fact]
     public void J6_AnObstacleHitHurtsShakesAndRegens_APassedOneIsEvaded_DeathStopsPlayAndSpawning()
     {
-        Boot();
         StartRun();
-        Command("cheats");
+        OpenCheats();
         List<int> collided = Track(EventTracker.EventType.COLLIDE, 701);
         List<int> evaded = Track(EventTracker.EventType.EVADE, 701);
 
@@ -222,7 +144,7 @@ public class RunTests : GameRun
         CrossPlatformInputManager.SetAxis("Vertical", 1);
         Engine.Seconds(0.5f);
         CrossPlatformInputManager.SetAxis("Vertical", 0);
-        Obstacle rock = SpawnFromCheatPanel();
+        Obstacle rock = Spawn<Obstacle>("Spawn Entity");
         float health = ThePlayer.pCurrentHealth;
         float[] change = UntilGone(rock, () => evaded.Count, () => collided.Count);
         Assert.Equal(new float[] { 1, 0 }, change);
@@ -233,7 +155,7 @@ public class RunTests : GameRun
         CrossPlatformInputManager.SetAxis("Vertical", -1);
         Engine.Seconds(0.5f);
         CrossPlatformInputManager.SetAxis("Vertical", 0);
-        rock = SpawnFromCheatPanel();
+        rock = Spawn<Obstacle>("Spawn Entity");
         float damage = rock._damage;
         change = UntilGone(rock, () => ThePlayer.pCurrentHealth, () => collided.Count, () => evaded.Count);
         Assert.Equal(new float[] { -damage, 1, 0 }, change);
@@ -244,7 +166,7 @@ public class RunTests : GameRun
         Assert.True(ThePlayer.pCurrentHealth > health);
 
         // Asteroids one after another wear the health down: play and spawning stop.
-        for (int i = 0; i < 8; i++) SpawnFromCheatPanel();
+        for (int i = 0; i < 8; i++) Spawn<Obstacle>("Spawn Entity");
         for (int i = 0; i < 300 && ThePlayer.pCurrentHealth > 0; i++) Engine.Frame();
         Engine.Frame();
         Assert.Contains("[ReviveScreen]", Screen());
@@ -260,7 +182,6 @@ public class RunTests : GameRun
     [Fact]
     public void J7_AMissileDestroysAnObstacleOfItsDamage_HurtsAStrongerOne_HudShowsCountAndCooldown()
     {
-        Boot();
         StartRun();
         List<int> destroyed = Track(EventTracker.EventType.DESTROY, 701, 702);
         EntitySpawner obstacles = Spawner("ObstacleSpawner");
@@ -306,7 +227,6 @@ public class RunTests : GameRun
     [Fact]
     public void J11_TheWarpDriveLeadsThroughTheWormholeToANewBackgroundAndBackToPlay()
     {
-        Boot();
         StartRun();
         Renderer backdrop = GameObject.Find("Backdrop").GetComponent<Renderer>();
         Vector3 cameraPos = Camera.main.transform.position;
@@ -343,12 +263,12 @@ public class RunTests : GameRun
     public void Revive_EntitiesDroppedGiveTheirSpawnWeightBack_SoObstaclesKeepSpawning()
     {
         Boot();
-        Command("addgems 5");
-        StartRun();
-        Command("cheats");
+        EnterCommand("addgems 5");
+        Play();
+        OpenCheats();
 
         // More asteroids than the health takes: those left in the lane at death fill the level's spawn weight.
-        for (int i = 0; i < 13; i++) SpawnFromCheatPanel();
+        for (int i = 0; i < 13; i++) Spawn<Obstacle>("Spawn Entity");
         for (int i = 0; i < 300 && ThePlayer.pCurrentHealth > 0; i++) Engine.Frame();
         Engine.Frame();
         Assert.True(Entities().OfType<Obstacle>().Count() >= Level._entityManager._maxSpawnWeight);
@@ -370,7 +290,6 @@ public class RunTests : GameRun
     [Fact]
     public void SpawnWeight_IsAlwaysWhatTheLiveEntitiesWeigh_CoinsAndAWrecksPartsWeighNothing()
     {
-        Boot();
         StartRun();
         EntityManager manager = Level._entityManager;
 
@@ -453,7 +372,6 @@ public class RunTests : GameRun
     [Fact]
     public void Background_ElementsThatLeaveAreReplaced_EachLayerKeepsItsCount()
     {
-        Boot();
         StartRun();
         Transform background = GameObject.Find("Background").transform;
         BgElement[] first = background.GetComponentsInChildren<BgElement>();

@@ -14,17 +14,6 @@ public class SettingsTests : GameRun
         FBStandIn.Reset();
     }
 
-    private static InventoryManager Inventory
-    {
-        get { return InventoryManager.pInstance; }
-    }
-
-    private void Tap(string widget)
-    {
-        Assert.True(Engine.Tap(widget), widget);
-        Engine.Frame();
-    }
-
     [Fact]
     public void J16_SoundMusicSensitivity_ShareBonusOnce_HelpAndInfoCloseBackToSettings()
     {
@@ -64,7 +53,7 @@ public class SettingsTests : GameRun
         Tap("BtnClose");
         Assert.DoesNotContain("[InfoScreen]", Screen());
         Assert.Contains("[SettingsScreen]", Screen());
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        AssertNoExceptions();
     }
 
     [Fact]
@@ -84,7 +73,7 @@ public class SettingsTests : GameRun
         Assert.DoesNotContain("[SeasonalGift]", Screen());
         Assert.Equal(2000, Inventory.GetNumCoins());
         Assert.Equal(100, Inventory.GetNumGems());
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        AssertNoExceptions();
     }
 
     [Fact]

@@ -10,17 +10,6 @@ using Xunit;
 /// </summary>
 public class ShopTests : GameRun
 {
-    private static InventoryManager Inventory
-    {
-        get { return InventoryManager.pInstance; }
-    }
-
-    private void Tap(string widget)
-    {
-        Assert.True(Engine.Tap(widget), widget);
-        Engine.Frame();
-    }
-
     // Rows share their widget names: the row that shows the item is picked by its place, as a finger on it would.
     private void TapRow(string itemName, string button)
     {
@@ -63,7 +52,7 @@ public class ShopTests : GameRun
         Assert.Contains("TxtContent: \"Purchase failed!\"", Screen());
         Assert.Equal(200, Inventory.GetNumCoins());
         Assert.Contains("[Shop]", Screen());
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        AssertNoExceptions();
     }
 
     [Fact]

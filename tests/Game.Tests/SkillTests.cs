@@ -4,94 +4,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A run played as a player plays it, with the debug console's cheat panel to put boxes, obstacles and
-/// bosses in the suit's lane (the panel drops them at the spawn area's centre, level with the suit).
-/// </summary>
-public abstract class LevelRun : GameRun
-{
-    protected static LevelManager Level
-    {
-        get { return GameManager.pInstance.pLevelManager; }
-    }
-
-    protected static Player ThePlayer
-    {
-        get { return Level.pPlayerController; }
-    }
-
-    /// <summary>Boots, wears the suit (as the suit screen's equip does), plays from the menu until the countdown ends.</summary>
-    protected void StartRun(int suitId = 201)
-    {
-        Boot();
-        Play(suitId);
-    }
-
-    protected static void Play(int suitId)
-    {
-        PlayerData.pInstance.SetEquippedSuit(suitId);
-        Engine.Tap("BtnStartGame");
-        Engine.Seconds(3);
-        Engine.Tap("BtnClose");
-        Engine.Seconds(3.5f);
-        Assert.True(Level.pIsPlaying);
-    }
-
-    /// <summary>Types "cheats" into the debug console.</summary>
-    protected static void OpenCheats()
-    {
-        Engine.PressKey(KeyCode.BackQuote);
-        Engine.Frame();
-        Engine.TypeText("cheats");
-        Engine.Frame();
-        Engine.ClickCaption("Process");
-        Engine.Frame();
-        Engine.Frame();
-    }
-
-    /// <summary>Clicks a caption of the panel and looks at the next frame (the GUI draws a click's outcome a frame late).</summary>
-    protected static void Click(string caption)
-    {
-        Engine.ClickCaption(caption);
-        Engine.Frame();
-        Engine.Frame();
-    }
-
-    /// <summary>The one entity of type T that a click on the caption puts in the level.</summary>
-    protected static T Spawn<T>(string caption) where T : Entity
-    {
-        T[] before = EntitySpawner.pParentTransform.GetComponentsInChildren<T>();
-        Engine.ClickCaption(caption);
-        Engine.Frame();
-        return EntitySpawner.pParentTransform.GetComponentsInChildren<T>().Except(before).Single();
-    }
-
-    /// <summary>Plays frames until done() holds or the time is up; tells whether it holds.</summary>
-    protected static bool PlayUntil(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += Engine.FixedStep)
-        {
-            Engine.Frame();
-        }
-        return done();
-    }
-
-    /// <summary>How far ahead of the suit (along the flight) an object is.</summary>
-    protected static float Ahead(Component c)
-    {
-        return c.transform.position.z - ThePlayer.transform.position.z;
-    }
-
-    protected void AssertNoExceptions()
-    {
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
-    }
-}
-
-/// <summary>
 /// J8: the suit's ability, each kind, and the rules it rests on (energy, cooldown, upgrades, its looping sound, what
 /// an obstacle that stays on hit does to a shield or Midas touch), and ItemData's answers for an unknown id.
 /// </summary>
-public class SkillTests : LevelRun
+public class SkillTests : GameRun
 {
     /// <summary>What shows of each kind's effect while it runs (and not once it has ended).</summary>
     private static Func<bool> Effect(Skill skill, float speed)
@@ -179,7 +95,8 @@ public class SkillTests : LevelRun
         Boot();
         // Two levels of the Laser Beam upgrade (item 14): +1 s, then -5 energy.
         InventoryManager.pInstance.AddItem(14, 2, true);
-        Play(204);
+        PlayerData.pInstance.SetEquippedSuit(204);
+        Play();
         float energy = ThePlayer.pCurrentEnergy;
         Engine.Tap("BtnAbility");
         Assert.Equal(energy - 45, ThePlayer.pCurrentEnergy);

@@ -8,29 +8,10 @@ using Xunit;
 /// </summary>
 public class SteeringTests : GameRun
 {
-    // From the menu into a playing run (first run: the joystick help is closed to start the countdown).
-    private void StartRun()
-    {
-        Boot();
-        Engine.Tap("BtnStartGame");
-        Engine.Seconds(8);
-        Engine.Tap("BtnClose");
-        Engine.Seconds(4);
-        Assert.True(GameManager.pInstance.pLevelManager.pIsPlaying);
-    }
-
     // Where the suit shows on screen (viewport: 0..1 across and up).
     private static Vector3 SuitOnScreen()
     {
-        return Camera.main.WorldToViewportPoint(GameManager.pInstance.pLevelManager.pPlayerController.transform.position);
-    }
-
-    private static void Command(string text)
-    {
-        Engine.TypeText(text);
-        Engine.Frame();
-        Engine.ClickCaption("Process");
-        Engine.Frame();
+        return Camera.main.WorldToViewportPoint(ThePlayer.transform.position);
     }
 
     [Fact]
@@ -49,8 +30,7 @@ public class SteeringTests : GameRun
         Engine.Frame();
         Assert.True(SuitOnScreen().y > y + 0.005f);
 
-        Engine.PressKey(KeyCode.BackQuote);
-        Engine.Frame();
+        OpenConsole();
         Command("accel 1");
         Engine.Acceleration = new Vector3(1, 0, 0);
         Engine.Seconds(2);
@@ -84,8 +64,7 @@ public class SteeringTests : GameRun
         Engine.Seconds(0.5f);
         Assert.Equal(y, SuitOnScreen().y, 0.0001f);
 
-        Engine.PressKey(KeyCode.BackQuote);
-        Engine.Frame();
+        OpenConsole();
         Command("accel 1");
         Engine.Acceleration = Vector3.zero;
         CrossPlatformInputManager.SetAxis("Vertical", 1);
@@ -98,16 +77,11 @@ public class SteeringTests : GameRun
     public void Steer_ControlFlipReversesAxisAndTilt()
     {
         StartRun();
-        Engine.PressKey(KeyCode.BackQuote);
-        Engine.Frame();
-        Command("cheats");
-        Engine.ClickCaption("Magnet");
-        Engine.Frame();
-        Engine.ClickCaption("ControlFlip");
-        Engine.Frame();
+        OpenCheats();
+        Click("Magnet");
+        Click("ControlFlip");
         Engine.ClickCaption("Spawn Modifier");
-        for (int i = 0; i < 300 && !ModifierController.pInstance.HasActiveModifier(ModifierType.CONTROL_FLIP); i++)
-            Engine.Frame();
+        PlayUntil(() => ModifierController.pInstance.HasActiveModifier(ModifierType.CONTROL_FLIP), 10);
 
         float y = SuitOnScreen().y;
         CrossPlatformInputManager.SetAxis("Vertical", 1);
@@ -115,8 +89,7 @@ public class SteeringTests : GameRun
         Assert.True(SuitOnScreen().y < y - 0.02f);
 
         CrossPlatformInputManager.SetAxis("Vertical", 0);
-        Engine.PressKey(KeyCode.BackQuote);
-        Engine.Frame();
+        OpenConsole();
         Command("accel 1");
         Engine.Acceleration = new Vector3(1, 0, 0);
         y = SuitOnScreen().y;

@@ -7,28 +7,6 @@ using Xunit;
 /// </summary>
 public class SuitTests : GameRun
 {
-    private static InventoryManager Inventory
-    {
-        get { return InventoryManager.pInstance; }
-    }
-
-    private void Tap(string widget)
-    {
-        Assert.True(Engine.Tap(widget), widget);
-        Engine.Frame();
-    }
-
-    // From the menu into a playing run (first run: the joystick help is closed to start the countdown).
-    private MiningSuit StartRunWearing()
-    {
-        Tap("BtnStartGame");
-        Engine.Seconds(8);
-        Engine.Tap("BtnClose");
-        Engine.Seconds(4);
-        Assert.True(GameManager.pInstance.pLevelManager.pIsPlaying);
-        return GameManager.pInstance.pLevelManager.pPlayerController.pCurrentSuit;
-    }
-
     // The trail model at the first normal exhaust position of a suit.
     private static string TrailOn(MiningSuit suit)
     {
@@ -70,10 +48,11 @@ public class SuitTests : GameRun
         Tap("BtnBack");
         Assert.DoesNotContain("[SuitSelection]", Screen());
         Assert.Contains("BtnSuitSelection: button\n", Screen());
-        MiningSuit worn = StartRunWearing();
+        Play();
+        MiningSuit worn = ThePlayer.pCurrentSuit;
         Assert.Equal(202, worn._id);
         Assert.Equal(4 + 1, worn._skill.pAbilityDuration);
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        AssertNoExceptions();
     }
 
     [Fact]
@@ -102,8 +81,9 @@ public class SuitTests : GameRun
         Assert.Equal(304, PlayerData.pInstance.GetEquippedJetpack());
 
         Tap("BtnBack");
-        Assert.Equal("GoldFlame(Clone)", TrailOn(StartRunWearing()));
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        Play();
+        Assert.Equal("GoldFlame(Clone)", TrailOn(ThePlayer.pCurrentSuit));
+        AssertNoExceptions();
     }
 
     [Fact]

@@ -255,6 +255,8 @@ namespace UnityEngine
                     parts.Add("\"" + text.text.Replace("\n", " / ") + "\"");
                 else if (image != null && image.fillAmount != 1.0f)
                     parts.Add("fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+                else if (image != null && go.transform.localScale.x != 1.0f)
+                    parts.Add("scale " + go.transform.localScale.x.ToString("0.##", CultureInfo.InvariantCulture));
                 else if (slider != null)
                     parts.Add("slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
                 else if (button != null)
