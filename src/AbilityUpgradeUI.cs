@@ -23,7 +23,6 @@ public class AbilityUpgradeUI : AvUI
     private AvButton mBtnUpgrade;
 
     private Skill mSkill;
-    private int mUpgradeCost;
 
 
     protected override void Awake()
@@ -50,7 +49,7 @@ public class AbilityUpgradeUI : AvUI
         SetVisible(true, true);
     }
 
-    public void Refresh()
+    private void Refresh()
     {
         int upgradeItemID = mSkill._upgradeItemID;
         int level = Skill.GetCurrentUpgradeLevel(upgradeItemID);
@@ -59,8 +58,8 @@ public class AbilityUpgradeUI : AvUI
         mTxtAbilityLevel.text = level + "/" + ItemData.GetMaxCount(upgradeItemID);
 
         // -1 means fully upgraded.
-        mUpgradeCost = Skill.GetNextUpgradeCost(upgradeItemID);
-        bool canUpgrade = (mUpgradeCost != -1);
+        int cost = Skill.GetNextUpgradeCost(upgradeItemID);
+        bool canUpgrade = (cost != -1);
 
         mTxtUpgradeCost.gameObject.SetActive(canUpgrade);
         mImgUpgradeCurrency.gameObject.SetActive(canUpgrade);
@@ -75,7 +74,7 @@ public class AbilityUpgradeUI : AvUI
         // The next upgrade is the one after the owned count.
         SkillUpgrade upgrade = mSkill._upgrades[level];
         mTxtUpgradeInfo.text = GetUpgradeInfo(upgrade);
-        mTxtUpgradeCost.text = mUpgradeCost.ToString();
+        mTxtUpgradeCost.text = cost.ToString();
 
         mImgUpgradeCurrency.sprite = (GetCurrencyType() == CurrencyType.COIN) ? _coinSprite : _gemSprite;
     }
@@ -86,55 +85,19 @@ public class AbilityUpgradeUI : AvUI
 
         if(button == mBtnUpgrade)
         {
-            CurrencyType currencyType = GetCurrencyType();
-
-            bool canAfford = false;
-            if(currencyType == CurrencyType.COIN)
-            {
-                canAfford = (InventoryManager.pInstance.GetNumCoins() >= mUpgradeCost);
-            }
-            else
-            {
-                canAfford = (InventoryManager.pInstance.GetNumGems() >= mUpgradeCost);
-            }
-
-            if(canAfford)
-            {
-                string message = SuitSelectionStrings.UPGRADE_CONFIRM_STRING_TEMPLATE;
-                message = message.Replace(SuitSelectionStrings.ITEM_NAME_PLACEHOLDER, mSkill._name);
-                message = message.Replace(SuitSelectionStrings.COST_PLACEHOLDER, mUpgradeCost.ToString());
-                message = message.Replace(SuitSelectionStrings.CURRENCY_TYPE_PLACEHOLDER,
-                    (currencyType == CurrencyType.COIN) ? SuitSelectionStrings.CURRENCY_COINS : SuitSelectionStrings.CURRENCY_GEMS);
-
-                Utilities.ShowConfirmationDB(string.Empty, message, OnConfirmUpgrade);
-            }
-            else
-            {
-                string message = (currencyType == CurrencyType.COIN) ? SuitSelectionStrings.INSUFFICIENT_COINS : SuitSelectionStrings.INSUFFICIENT_GEMS;
-                Utilities.ShowNotificationDB(SuitSelectionStrings.PURCHASE_FAILED, message);
-            }
+            // The button shows only while there is a next upgrade.
+            int cost = Skill.GetNextUpgradeCost(mSkill._upgradeItemID);
+            SuitSelection.ConfirmPurchase(SuitSelectionStrings.UPGRADE_CONFIRM_STRING_TEMPLATE, mSkill._name, cost,
+                GetCurrencyType(), () => OnConfirmUpgrade(cost));
         }
     }
 
-    private void OnConfirmUpgrade()
+    private void OnConfirmUpgrade(int cost)
     {
         int upgradeItemID = mSkill._upgradeItemID;
 
         // One more of the upgrade item is one more level.
-        InventoryManager.pInstance.AddItem(upgradeItemID);
-
-        if(GetCurrencyType() == CurrencyType.COIN)
-        {
-            InventoryManager.pInstance.RemoveCoins(mUpgradeCost);
-            AudioManager.pInstance.PlayCoinPurchaseSfx();
-        }
-        else
-        {
-            InventoryManager.pInstance.RemoveGems(mUpgradeCost);
-            AudioManager.pInstance.PlayCreditPurchaseSfx();
-        }
-
-        InventoryManager.pInstance.SaveData();
+        SuitSelection.Purchase(upgradeItemID, cost, GetCurrencyType());
 
         if(_onAbilityUpgrade != null)
         {

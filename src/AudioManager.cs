@@ -58,9 +58,12 @@ public class AudioManager : MonoBase
         }
     }
 
-    void Update()
+    /// <summary>
+    /// Applies PlayerData's volumes to every channel, also to a loop that plays; PlayerData calls it
+    /// when they change.
+    /// </summary>
+    public void UpdateVolumes()
     {
-        // Settings and pause menu change the volumes at any time, also while a loop plays.
         mMusicSource.volume = pMusicVolume;
 
         float sfxVolume = pSFXVolume;

@@ -71,7 +71,6 @@ public class BgController : MonoBase
 
     private void Start()
     {
-        mCurrentBackground = 0;
         foreach (BgLayer layer in _layers)
         {
             layer.Init(this);

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class GameManager : MonoBase
 {
-    public const string MENU_SCENE_NAME = "MainMenu";
-    public const string LEVEL_SCENE_NAME = "Level";
+    private const string MENU_SCENE_NAME = "MainMenu";
+    private const string LEVEL_SCENE_NAME = "Level";
 
     private static GameManager mInstance;
 
@@ -90,7 +90,11 @@ public class GameManager : MonoBase
     // ======================================================================== //
     public void StartGame()
     {
-        LoadLevel();
+        // Missiles are per run: the player grants them again when the level starts.
+        InventoryManager.pInstance.ResetMissiles();
+
+        SetGameState(GameState.LOADING);
+        AvResourceLoader.LoadScene(LEVEL_SCENE_NAME);
     }
 
     public void PauseGame()
@@ -126,7 +130,7 @@ public class GameManager : MonoBase
         InventoryManager.pInstance.SaveData();
 
         pLevelManager.ResetLevel();
-        LoadLevel();
+        StartGame();
     }
 
     /// <summary>
@@ -166,15 +170,6 @@ public class GameManager : MonoBase
     {
         mPreviousGameState = mCurrentGameState;
         mCurrentGameState = state;
-    }
-
-    private void LoadLevel()
-    {
-        // Missiles are per run: the player grants them again when the level starts.
-        InventoryManager.pInstance.ResetMissiles();
-
-        SetGameState(GameState.LOADING);
-        AvResourceLoader.LoadScene(LEVEL_SCENE_NAME);
     }
 
     private void Handle_onSceneLoaded(string sceneName)

@@ -14,8 +14,9 @@ public class GameSaveUtil
     {
         string data = iCloudWrapper.GetString(key);
 
-        if (string.IsNullOrEmpty(data) && PlayerPrefs.HasKey(key))
+        if (string.IsNullOrEmpty(data))
         {
+            // Empty when the key is missing.
             data = PlayerPrefs.GetString(key);
         }
 

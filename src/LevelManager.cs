@@ -17,7 +17,6 @@ public class LevelManagerDelegates
 /// </summary>
 public class LevelManager : MonoBase
 {
-    private const int COINS_ITEMID = 501;
     private const string JOYSTICK_HELP_SHOWN_KEY = "JOYSTICK_HELP_SHOWN";
     // Metres covered per second at game speed 1.
     private const float DISTANCE_PER_SPEED_UNIT = 10.0f;
@@ -133,7 +132,7 @@ public class LevelManager : MonoBase
 
         Player._onPlayerDeath += Handle_onPlayerDeath;
         Modifier._onActivateModifier += Handle_onActivateModifier;
-        InventoryManager.pInstance.AddListener(COINS_ITEMID, Handle_onCoinsUpdate);
+        InventoryManager.pInstance.AddListener(InventoryManager.COINS_ITEM_ID, Handle_onCoinsUpdate);
     }
 
     /// <summary>
@@ -196,10 +195,7 @@ public class LevelManager : MonoBase
 
         Player._onPlayerDeath -= Handle_onPlayerDeath;
         Modifier._onActivateModifier -= Handle_onActivateModifier;
-        if (InventoryManager.pInstance != null)
-        {
-            InventoryManager.pInstance.RemoveListener(COINS_ITEMID, Handle_onCoinsUpdate);
-        }
+        InventoryManager.pInstance.RemoveListener(InventoryManager.COINS_ITEM_ID, Handle_onCoinsUpdate);
 
         // Drops the entity manager's static subscriptions along with its entities.
         _entityManager.Cleanup();

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The player's choices and settings: equipped suit and jetpack trail, the first-time flag, the
-/// volumes and the joystick sensitivity. Each change is saved at once through GameSaveUtil.
+/// volumes and the joystick sensitivity. Each change is saved at once through GameSaveUtil; volume
+/// changes are applied by AudioManager.
 /// Singleton in the style of IAPManager: pInstance stays null until Init runs.
 /// </summary>
 public class PlayerData
@@ -146,12 +147,14 @@ public class PlayerData
     {
         mSFXVolume = volume;
         GameSaveUtil.SetValue(SFX_VOLUME_KEY, mSFXVolume);
+        AudioManager.pInstance.UpdateVolumes();
     }
 
     public void UpdateMusicVolume(float volume)
     {
         mMusicVolume = volume;
         GameSaveUtil.SetValue(MUSIC_VOLUME_KEY, mMusicVolume);
+        AudioManager.pInstance.UpdateVolumes();
     }
 
     public void UpdateJoystickSensitivity(float sensitivity)

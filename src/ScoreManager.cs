@@ -11,8 +11,8 @@ public class ScoreManager : MonoBase
 
     private float mBestDistance;
     private bool mIsNewHighScore;
-    private bool mHighScoreIndicatorShown;
-    private LevelManager mLevelManager;
+    // The level whose run has shown the indicator; a restart loads a new level.
+    private LevelManager mIndicatorShownIn;
 
     private static ScoreManager mInstance;
     public static ScoreManager pInstance
@@ -41,20 +41,13 @@ public class ScoreManager : MonoBase
 
     void Update()
     {
-        LevelManager levelManager = GameManager.pInstance.pLevelManager;
-        if (levelManager != mLevelManager)
-        {
-            // A new level (or a restart): its run has not passed the best yet.
-            mLevelManager = levelManager;
-            mHighScoreIndicatorShown = false;
-        }
-
         // Until level end mBestDistance is the best before this run. With no best yet (0) there is
         // nothing to pass.
-        if (mLevelManager != null && mLevelManager.pIsPlaying && !mHighScoreIndicatorShown
-            && mBestDistance > 0 && mLevelManager.pDistanceCovered > mBestDistance)
+        LevelManager levelManager = GameManager.pInstance.pLevelManager;
+        if (levelManager != null && levelManager != mIndicatorShownIn && levelManager.pIsPlaying
+            && mBestDistance > 0 && levelManager.pDistanceCovered > mBestDistance)
         {
-            mHighScoreIndicatorShown = true;
+            mIndicatorShownIn = levelManager;
             HighScoreIndicator highScoreIndicator = FindObjectOfType<HighScoreIndicator>(true);
             if (highScoreIndicator != null)
             {

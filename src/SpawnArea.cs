@@ -27,30 +27,23 @@ public class SpawnArea : MonoBase
         float max = _centerSpawnPosition.y + _spawnHeight / 2.0f;
 
         // Free stretches of the band, cut by the blocked ranges in order of their start.
-        List<MinMax> freeAreas = new List<MinMax>();
-        if (ignoreBlockedArea)
-        {
-            freeAreas.Add(new MinMax(min, max));
-        }
-        else
-        {
-            List<MinMax> blocked = new List<MinMax>(mBlockedAreas);
-            blocked.Sort((a, b) => a._MinValue.CompareTo(b._MinValue));
+        List<MinMax> blocked = ignoreBlockedArea ? new List<MinMax>() : new List<MinMax>(mBlockedAreas);
+        blocked.Sort((a, b) => a._MinValue.CompareTo(b._MinValue));
 
-            float start = min;
-            foreach (MinMax area in blocked)
+        List<MinMax> freeAreas = new List<MinMax>();
+        float start = min;
+        foreach (MinMax area in blocked)
+        {
+            float end = Mathf.Min(area._MinValue, max);
+            if (end > start)
             {
-                float end = Mathf.Min(area._MinValue, max);
-                if (end > start)
-                {
-                    freeAreas.Add(new MinMax(start, end));
-                }
-                start = Mathf.Max(start, area._MaxValue);
+                freeAreas.Add(new MinMax(start, end));
             }
-            if (start < max)
-            {
-                freeAreas.Add(new MinMax(start, max));
-            }
+            start = Mathf.Max(start, area._MaxValue);
+        }
+        if (start < max)
+        {
+            freeAreas.Add(new MinMax(start, max));
         }
 
         // Each stretch wide enough is weighted by the room it leaves, so every fitting y is equally likely.

@@ -35,7 +35,6 @@ public class SuitSelection : AvUI
 
     private List<Item> mSuits;
     private int mSuitIndex;
-    private Item mItemInCart;
 
     private static SuitSelection mInstance;
 
@@ -111,7 +110,9 @@ public class SuitSelection : AvUI
         }
         else if(button == mBtnBuySuit)
         {
-            PurchaseSuit(mSuits[mSuitIndex]);
+            Item suit = mSuits[mSuitIndex];
+            ConfirmPurchase(SuitSelectionStrings.BUY_CONFIRM_STRING_TEMPLATE, suit._name, suit._cost,
+                (CurrencyType)suit._currencyType, () => OnConfirmBuy(suit));
         }
         else if(button == mBtnEquipSuit)
         {
@@ -133,6 +134,54 @@ public class SuitSelection : AvUI
         {
             CloseSuitSelection();
         }
+    }
+
+    /// <summary>
+    /// Asks to confirm paying cost for itemName (a SuitSelectionStrings template), or tells the
+    /// player the currency is short; any currency other than coins is paid in gems. The ability
+    /// upgrade panel buys through it too.
+    /// </summary>
+    public static void ConfirmPurchase(string template, string itemName, float cost, CurrencyType currencyType, DialogBoxCallback onConfirm)
+    {
+        bool isCoin = (currencyType == CurrencyType.COIN);
+        int funds = isCoin ? InventoryManager.pInstance.GetNumCoins() : InventoryManager.pInstance.GetNumGems();
+
+        if(funds >= cost)
+        {
+            string message = template.Replace(SuitSelectionStrings.ITEM_NAME_PLACEHOLDER, itemName);
+            message = message.Replace(SuitSelectionStrings.COST_PLACEHOLDER, cost.ToString());
+            message = message.Replace(SuitSelectionStrings.CURRENCY_TYPE_PLACEHOLDER,
+                isCoin ? SuitSelectionStrings.CURRENCY_COINS : SuitSelectionStrings.CURRENCY_GEMS);
+
+            Utilities.ShowConfirmationDB(string.Empty, message, onConfirm);
+        }
+        else
+        {
+            string message = isCoin ? SuitSelectionStrings.INSUFFICIENT_COINS : SuitSelectionStrings.INSUFFICIENT_GEMS;
+            Utilities.ShowNotificationDB(SuitSelectionStrings.PURCHASE_FAILED, message);
+        }
+    }
+
+    /// <summary>
+    /// Adds one of the item, takes the cost in its currency (gems for any but coins) with the
+    /// purchase sound, and saves.
+    /// </summary>
+    public static void Purchase(int itemID, int cost, CurrencyType currencyType)
+    {
+        InventoryManager.pInstance.AddItem(itemID);
+
+        if(currencyType == CurrencyType.COIN)
+        {
+            InventoryManager.pInstance.RemoveCoins(cost);
+            AudioManager.pInstance.PlayCoinPurchaseSfx();
+        }
+        else
+        {
+            InventoryManager.pInstance.RemoveGems(cost);
+            AudioManager.pInstance.PlayCreditPurchaseSfx();
+        }
+
+        InventoryManager.pInstance.SaveData();
     }
 
     public void ShowJetpackPurchaseUI(Item item)
@@ -192,64 +241,14 @@ public class SuitSelection : AvUI
         }
     }
 
-    private void PurchaseSuit(Item suit)
+    private void OnConfirmBuy(Item suit)
     {
-        CurrencyType currencyType = (CurrencyType)suit._currencyType;
-
-        // Any currency other than coins is paid in gems.
-        bool canAfford = false;
-        if(currencyType == CurrencyType.COIN)
-        {
-            canAfford = (InventoryManager.pInstance.GetNumCoins() >= suit._cost);
-        }
-        else
-        {
-            canAfford = (InventoryManager.pInstance.GetNumGems() >= suit._cost);
-        }
-
-        if(canAfford)
-        {
-            // Held until the confirmation dialog answers.
-            mItemInCart = suit;
-
-            string message = SuitSelectionStrings.BUY_CONFIRM_STRING_TEMPLATE;
-            message = message.Replace(SuitSelectionStrings.ITEM_NAME_PLACEHOLDER, suit._name);
-            message = message.Replace(SuitSelectionStrings.COST_PLACEHOLDER, suit._cost.ToString());
-            message = message.Replace(SuitSelectionStrings.CURRENCY_TYPE_PLACEHOLDER,
-                (currencyType == CurrencyType.COIN) ? SuitSelectionStrings.CURRENCY_COINS : SuitSelectionStrings.CURRENCY_GEMS);
-
-            Utilities.ShowConfirmationDB(string.Empty, message, OnConfirmBuy);
-        }
-        else
-        {
-            string message = (currencyType == CurrencyType.COIN) ? SuitSelectionStrings.INSUFFICIENT_COINS : SuitSelectionStrings.INSUFFICIENT_GEMS;
-            Utilities.ShowNotificationDB(SuitSelectionStrings.PURCHASE_FAILED, message);
-        }
-    }
-
-    private void OnConfirmBuy()
-    {
-        InventoryManager.pInstance.AddItem(mItemInCart._itemID);
-
-        if(mItemInCart._currencyType == (int)CurrencyType.COIN)
-        {
-            InventoryManager.pInstance.RemoveCoins((int)mItemInCart._cost);
-            AudioManager.pInstance.PlayCoinPurchaseSfx();
-        }
-        else
-        {
-            InventoryManager.pInstance.RemoveGems((int)mItemInCart._cost);
-            AudioManager.pInstance.PlayCreditPurchaseSfx();
-        }
-
-        InventoryManager.pInstance.SaveData();
+        Purchase(suit._itemID, (int)suit._cost, (CurrencyType)suit._currencyType);
 
         if(_onSuitPurchase != null)
         {
-            _onSuitPurchase(mItemInCart._itemID);
+            _onSuitPurchase(suit._itemID);
         }
-
-        mItemInCart = null;
 
         Utilities.ShowNotificationDB(string.Empty, SuitSelectionStrings.PURCHASE_SUCCESSFUL);
 

@@ -13,72 +13,53 @@ namespace Facebook.Unity
 
         public static bool IsLoggedIn { get; internal set; }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
+        public static void Init(InitDelegate onInitComplete)
         {
             IsInitialized = true;
             Debug.Log("Facebook stand-in: initialized");
-            if (onInitComplete != null)
-            {
-                onInitComplete();
-            }
+            onInitComplete();
         }
 
-        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             FBStandIn.Outcome outcome = FBStandIn.NextLogin;
             FBStandIn.NextLogin = FBStandIn.Outcome.Success;
 
-            LoginResult result;
+            // A login that does not go through brings no raw answer, so the game drops what it
+            // wanted to do after it.
+            Dictionary<string, object> answer = new Dictionary<string, object>();
             if (outcome == FBStandIn.Outcome.Success)
             {
                 IsLoggedIn = true;
-                result = new LoginResult(null, false, "{\"access_token\":\"standin-token\"}", new AccessToken());
-                result.ResultDictionary["access_token"] = "standin-token";
-            }
-            else
-            {
-                // A login that does not go through brings no raw answer, so the game drops what it
-                // wanted to do after it.
-                result = new LoginResult(outcome == FBStandIn.Outcome.Fail ? "Login failed" : null,
-                    outcome == FBStandIn.Outcome.Cancel, string.Empty, null);
+                answer["access_token"] = "standin-token";
             }
             Debug.Log("Facebook stand-in: login " + outcome);
-
-            if (callback != null)
-            {
-                callback(result);
-            }
+            callback(new LoginResult(outcome == FBStandIn.Outcome.Fail ? "Login failed" : null,
+                outcome == FBStandIn.Outcome.Cancel, answer));
         }
 
-        public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
+        public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, FacebookDelegate<IShareResult> callback)
         {
             FBStandIn.Outcome outcome = FBStandIn.NextShare;
             FBStandIn.NextShare = FBStandIn.Outcome.Success;
 
-            ShareResult result;
+            Dictionary<string, object> answer = new Dictionary<string, object>();
             if (outcome == FBStandIn.Outcome.Success)
             {
                 FBStandIn.ShareCount++;
-                string postId = "standin-post-" + FBStandIn.ShareCount;
-                result = new ShareResult(null, false, "{\"postId\":\"" + postId + "\"}", postId);
-                result.ResultDictionary["postId"] = postId;
+                answer["postId"] = "standin-post-" + FBStandIn.ShareCount;
             }
             else if (outcome == FBStandIn.Outcome.Cancel)
             {
-                result = new ShareResult(null, true, "{\"cancelled\":true}", null);
-                result.ResultDictionary["cancelled"] = true;
+                answer["cancelled"] = true;
             }
             else
             {
-                result = new ShareResult("Share failed", false, "{\"error\":\"Share failed\"}", null);
-                result.ResultDictionary["error"] = "Share failed";
+                answer["error"] = "Share failed";
             }
             Debug.Log("Facebook stand-in: share link " + outcome);
-
-            if (callback != null)
-            {
-                callback(result);
-            }
+            callback(new ShareResult(outcome == FBStandIn.Outcome.Fail ? "Share failed" : null,
+                outcome == FBStandIn.Outcome.Cancel, answer));
         }
     }
 

@@ -18,10 +18,7 @@ namespace GooglePlayGames
         {
             IsSignedIn = true;
             Record("sign in");
-            if (callback != null)
-            {
-                callback(true);
-            }
+            callback(true);
         }
 
         public static void ShowAchievements()

@@ -6,23 +6,14 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000;
-        public Color backgroundColor { get; set; }
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
-        public float aspect => (float)pixelWidth / pixelHeight;
+        float aspect => (float)pixelWidth / pixelHeight;
+        const float NearClipPlane = 0.3f;
 
         // The first enabled camera on an active object tagged "MainCamera".
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in Engine.AllLiveObjects())
-                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() is Camera c && c.enabled) return c;
-                return null;
-            }
-        }
+        public static Camera main =>
+            GameObject.FindActive(go => go.tag == "MainCamera" && go.GetComponent<Camera>() is Camera c && c.enabled)?.GetComponent<Camera>();
 
         float HalfHeight(float depth) => depth * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
 
@@ -43,17 +34,8 @@ namespace UnityEngine
 
         public Ray ViewportPointToRay(Vector3 position)
         {
-            Vector3 onNear = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+            Vector3 onNear = ViewportToWorldPoint(new Vector3(position.x, position.y, NearClipPlane));
             return new Ray(onNear, onNear - transform.position);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position) =>
-            ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
     }
 }

@@ -22,13 +22,11 @@ namespace UnityEngine
         public static Action<string> Log { get; set; }
         public static bool QuitRequested { get; set; }
         public static Vector3 Acceleration { get; set; }
-        public static int FrameCount { get; private set; }
+        internal static int FrameCount { get; private set; }
 
         static readonly List<GameObject> roots = new List<GameObject>();
-        static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
+        static readonly List<Object> destroyQueue = new List<Object>();
         static string pendingScene;
-        static AsyncOperation pendingSceneOp;
-        internal static float sceneLoadTime;
 
         static partial void UiFrameBegin();
         static partial void UiFrameEnd();
@@ -58,16 +56,14 @@ namespace UnityEngine
             roots.Clear();
             destroyQueue.Clear();
             pendingScene = null;
-            pendingSceneOp = null;
             FrameCount = 0;
-            sceneLoadTime = 0;
             SceneManager.Reset();
             Time.Reset();
             Input.Reset();
             Application.Reset();
             PhysicsWorld.Reset();
             Resources.Reset();
-            Random.InitState(1);
+            Random.Reset();
             SetDefaults();
             PlayerPrefs.Load();
             Purchasing.Store.Pays = false;
@@ -95,7 +91,6 @@ namespace UnityEngine
         public static void Frame()
         {
             FrameCount++;
-            Time.unscaledDeltaTime = FixedStep;
             Time.unscaledTime += FixedStep;
             Time.deltaTime = FixedStep * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -130,11 +125,8 @@ namespace UnityEngine
             if (pendingScene != null)
             {
                 string name = pendingScene;
-                AsyncOperation op = pendingSceneOp;
                 pendingScene = null;
-                try { LoadSceneNow(name); }
-                catch (Exception e) { Debug.LogError($"Scene '{name}' couldn't be loaded: {e.Message}"); }
-                op.isDone = true;
+                LoadSceneNow(name);
             }
         }
 
@@ -162,12 +154,12 @@ namespace UnityEngine
         // ---- Scene roots ----
 
         // The live root objects of the scene, in order (a copy).
-        public static GameObject[] RootObjects() => roots.FindAll(r => !r.destroyed).ToArray();
+        internal static GameObject[] RootObjects() => roots.FindAll(r => !r.destroyed).ToArray();
 
         internal static List<GameObject> AllLiveObjects()
         {
             var list = new List<GameObject>();
-            foreach (GameObject root in roots.ToArray()) AddTree(root, list);
+            foreach (GameObject root in roots) AddTree(root, list);
             return list;
         }
 
@@ -197,16 +189,10 @@ namespace UnityEngine
         internal static void AddRootRaw(GameObject go)
         {
             go.inScene = true;
-            if (!roots.Contains(go)) roots.Add(go);
+            roots.Add(go);
         }
 
         internal static void RemoveRoot(GameObject go) => roots.Remove(go);
-        internal static int RootIndex(GameObject go) => roots.IndexOf(go);
-        internal static void SetRootIndex(GameObject go, int index)
-        {
-            if (!roots.Remove(go)) return;
-            roots.Insert(Math.Max(0, Math.Min(index, roots.Count)), go);
-        }
 
         // ---- Life cycle ----
 
@@ -234,7 +220,6 @@ namespace UnityEngine
                     Call(mb, "OnEnable");
                 }
             }
-            else if (c is AudioSource a && a.enabled && a.playOnAwake && a.clip != null) a.Play();
             else if (c is Animator an) an.Restart();
         }
 
@@ -257,16 +242,16 @@ namespace UnityEngine
             Call(mb, "OnDisable");
         }
 
-        internal static void QueueDestroy(Object obj, float delay) => destroyQueue.Add((obj, Time.time + delay));
+        internal static void QueueDestroy(Object obj) => destroyQueue.Add(obj);
 
+        // Objects destroyed by OnDestroy handlers go in the next round.
         static void ProcessDestroys()
         {
-            for (int round = 0; round < 10; round++)
+            for (int round = 0; round < 10 && destroyQueue.Count > 0; round++)
             {
-                var due = destroyQueue.FindAll(d => d.at <= Time.time);
-                if (due.Count == 0) return;
-                destroyQueue.RemoveAll(d => d.at <= Time.time);
-                foreach (var d in due) DestroyNow(d.obj);
+                Object[] due = destroyQueue.ToArray();
+                destroyQueue.Clear();
+                foreach (Object o in due) DestroyNow(o);
             }
         }
 
@@ -276,34 +261,25 @@ namespace UnityEngine
             switch (o)
             {
                 case GameObject go:
-                    bool live = go.IsLive;
-                    if (live) Deactivate(go);
-                    if (live) CallOnDestroy(go);
+                    if (go.IsLive)
+                    {
+                        Deactivate(go);
+                        CallOnDestroy(go);
+                    }
                     if (go.destroyed) return;
                     Transform t = go.transform;
                     if (t.parentRef is null) roots.Remove(go);
                     else t.parentRef.children.Remove(t);
                     MarkDestroyed(go);
                     break;
-                case Transform _:
-                    Debug.LogError("Destroying the transform component is not permitted; destroy the GameObject instead.");
-                    break;
                 case Component c:
-                    if (c is MonoBehaviour mb)
+                    if (c is MonoBehaviour mb && c.gameObject.IsLive)
                     {
-                        if (c.gameObject.IsLive)
-                        {
-                            DisableBehaviour(mb);
-                            if (mb.awoken) Call(mb, "OnDestroy");
-                        }
-                        mb.StopAllCoroutines();
-                        mb.invokes.Clear();
+                        DisableBehaviour(mb);
+                        if (mb.awoken) Call(mb, "OnDestroy");
                     }
                     c.gameObject.components.Remove(c);
-                    c.destroyed = true;
-                    break;
-                default:
-                    o.destroyed = true;
+                    Retire(c);
                     break;
             }
         }
@@ -318,26 +294,24 @@ namespace UnityEngine
         static void MarkDestroyed(GameObject go)
         {
             foreach (Transform child in go.transform.children.ToArray()) MarkDestroyed(child.gameObject);
-            foreach (Component c in go.components)
-            {
-                if (c is MonoBehaviour mb)
-                {
-                    mb.StopAllCoroutines();
-                    mb.invokes.Clear();
-                }
-                c.destroyed = true;
-            }
+            foreach (Component c in go.components) Retire(c);
             go.destroyed = true;
+        }
+
+        // A destroyed behaviour's coroutines and invokes stop.
+        static void Retire(Component c)
+        {
+            if (c is MonoBehaviour mb)
+            {
+                mb.StopAllCoroutines();
+                mb.invokes.Clear();
+            }
+            c.destroyed = true;
         }
 
         // ---- Scenes ----
 
-        internal static AsyncOperation QueueSceneLoad(string name)
-        {
-            pendingScene = name;
-            pendingSceneOp = new AsyncOperation();
-            return pendingSceneOp;
-        }
+        internal static void QueueSceneLoad(string name) => pendingScene = name;
 
         // Destroys every root not kept by DontDestroyOnLoad, builds the scene's view, wakes it, raises sceneLoaded.
         static void LoadSceneNow(string name)
@@ -346,7 +320,6 @@ namespace UnityEngine
             foreach (GameObject root in roots.ToArray())
                 if (!root.keepOnLoad) DestroyNow(root);
             SceneManager.active = new Scene { name = name };
-            sceneLoadTime = Time.time;
             foreach (GameObject go in objects) AddRootRaw(go);
             foreach (GameObject go in objects) if (go.activeInHierarchy) Activate(go);
             SceneManager.RaiseSceneLoaded(SceneManager.active);
@@ -404,13 +377,12 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool SendMessage(GameObject go, string name, object arg, bool hasArg, bool requireReceiver = true)
+        internal static bool SendMessage(GameObject go, string name, object arg, bool hasArg)
         {
             bool found = false;
             if (!go.destroyed && go.activeInHierarchy)
                 foreach (Component c in go.components.ToArray())
                     if (c is MonoBehaviour mb && !mb.destroyed) found |= Call(mb, name, arg, hasArg);
-            if (!found && requireReceiver) Debug.LogError($"SendMessage {name} has no receiver!");
             return found;
         }
 
@@ -418,7 +390,7 @@ namespace UnityEngine
         {
             bool found = false;
             for (Transform t = go.transform; t != null; t = t.parent)
-                found |= SendMessage(t.gameObject, name, arg, arg != null, false);
+                found |= SendMessage(t.gameObject, name, arg, arg != null);
             if (!found) Debug.LogError($"SendMessage {name} has no receiver!");
         }
     }

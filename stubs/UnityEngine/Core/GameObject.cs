@@ -7,11 +7,9 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelfRaw = true;
         internal bool inScene;      // set on root objects that live in the scene (prefab assets are not)
         internal bool keepOnLoad;   // DontDestroyOnLoad
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false)
         {
             Engine.AddRoot(this);
@@ -27,20 +25,17 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-        public bool activeSelf => activeSelfRaw;
-        public bool activeInHierarchy => activeSelfRaw && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
+        public bool activeSelf { get; internal set; } = true;
+        public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         // Live = part of the running scene (not a prefab asset, not destroyed).
         internal bool IsLive => !destroyed && transform.root.gameObject.inScene;
 
         public void SetActive(bool value)
         {
-            if (activeSelfRaw == value) return;
+            if (activeSelf == value) return;
             bool was = activeInHierarchy;
-            activeSelfRaw = value;
+            activeSelf = value;
             if (IsLive && was != activeInHierarchy)
             {
                 if (value) Engine.Activate(this);
@@ -48,16 +43,19 @@ namespace UnityEngine
             }
         }
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            if (type == typeof(RectTransform))
-                return transform as RectTransform ?? transform.BecomeRect();
+            var c = (T)NewComponent(typeof(T));
+            if (IsLive && activeInHierarchy) Engine.ActivateComponent(c);
+            return c;
+        }
+
+        // Attaches a new component without waking it (views and Instantiate wake whole objects later).
+        internal Component NewComponent(Type type)
+        {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
-            if (IsLive && activeInHierarchy) Engine.ActivateComponent(c);
             return c;
         }
 
@@ -68,10 +66,14 @@ namespace UnityEngine
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T[] GetComponents<T>() => Collect<T>(false, false, false);
-        public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
-        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        public T[] GetComponents<T>()
+        {
+            var list = new List<T>();
+            AddOwn(this, list);
+            return list.ToArray();
+        }
+        public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
+        public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return null;
             Component c = GetComponent(type);
@@ -83,32 +85,21 @@ namespace UnityEngine
             }
             return null;
         }
-        public T[] GetComponentsInChildren<T>() => Collect<T>(true, false, false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect<T>(true, false, includeInactive);
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-        public Component GetComponentInParent(Type type)
+        public T[] GetComponentsInChildren<T>()
+        {
+            var list = new List<T>();
+            CollectChildren(this, list);
+            return list.ToArray();
+        }
+        public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
             {
                 if (!t.gameObject.activeInHierarchy) continue;
-                Component c = t.gameObject.GetComponent(type);
-                if (c != null) return c;
+                Component c = t.gameObject.GetComponent(typeof(T));
+                if (c != null) return (T)(object)c;
             }
-            return null;
-        }
-        public T[] GetComponentsInParent<T>() => Collect<T>(false, true, false);
-
-        T[] Collect<T>(bool children, bool parents, bool includeInactive)
-        {
-            var list = new List<T>();
-            if (parents)
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                    if (includeInactive || t.gameObject.activeInHierarchy) AddOwn(t.gameObject, list);
-            }
-            else if (children) CollectChildren(this, list, includeInactive);
-            else AddOwn(this, list);
-            return list.ToArray();
+            return default;
         }
 
         static void AddOwn<T>(GameObject go, List<T> list)
@@ -117,65 +108,37 @@ namespace UnityEngine
                 if (!c.destroyed && c is T t) list.Add(t);
         }
 
-        static void CollectChildren<T>(GameObject go, List<T> list, bool includeInactive)
+        static void CollectChildren<T>(GameObject go, List<T> list)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             AddOwn(go, list);
             foreach (Transform child in go.transform.children)
-                CollectChildren(child.gameObject, list, includeInactive);
+                CollectChildren(child.gameObject, list);
         }
 
-        public void SendMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value, value != null);
-        public void SendMessageUpwards(string methodName, object value = null) => Engine.SendMessageUpwards(this, methodName, value);
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            Engine.SendMessage(this, methodName, value, value != null, false);
-            foreach (Transform child in transform.children.ToArray())
-                if (child.gameObject.activeInHierarchy) child.gameObject.BroadcastMessage(methodName, value);
-        }
+        // An active object in the scene by name.
+        public static GameObject Find(string name) => FindActive(go => go.name == name);
 
-        // Active objects in the scene by name; a name with '/' is a path from a root object.
-        public static GameObject Find(string name)
+        // The first active object in the scene, in hierarchy order, that matches.
+        internal static GameObject FindActive(Predicate<GameObject> match)
         {
-            if (name.Contains('/'))
-            {
-                string trimmed = name.TrimStart('/');
-                int slash = trimmed.IndexOf('/');
-                foreach (GameObject root in Engine.RootObjects())
-                {
-                    if (!root.activeInHierarchy) continue;
-                    if (slash < 0) { if (root.name == trimmed) return root; continue; }
-                    if (root.name != trimmed.Substring(0, slash)) continue;
-                    Transform t = root.transform.Find(trimmed.Substring(slash + 1));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
             foreach (GameObject root in Engine.RootObjects())
             {
-                GameObject found = FindIn(root, name);
+                GameObject found = FindActive(root, match);
                 if (found != null) return found;
             }
             return null;
         }
 
-        static GameObject FindIn(GameObject go, string name)
+        static GameObject FindActive(GameObject go, Predicate<GameObject> match)
         {
-            if (!go.activeInHierarchy) return null;
-            if (go.name == name) return go;
+            if (!go.activeSelf) return null;
+            if (match(go)) return go;
             foreach (Transform child in go.transform.children)
             {
-                GameObject found = FindIn(child.gameObject, name);
+                GameObject found = FindActive(child.gameObject, match);
                 if (found != null) return found;
             }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.AllLiveObjects())
-                if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
     }

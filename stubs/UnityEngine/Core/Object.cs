@@ -9,7 +9,7 @@ namespace UnityEngine
     public class Object
     {
         static int nextId;
-        [NonSerialized] int id = ++nextId;
+        [NonSerialized] readonly int id = ++nextId;
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objectName = "";
 
@@ -28,27 +28,18 @@ namespace UnityEngine
         public override int GetHashCode() => id;
         public override string ToString() => $"{name} ({GetType().FullName})";
 
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null, null);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Cloner.Instantiate(original, position, rotation, null);
+        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Cloner.Instantiate(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object =>
-            (T)Cloner.Instantiate(original, null, null, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Cloner.Instantiate(original, position, rotation, parent);
+            (T)Cloner.Instantiate(original, position, rotation);
 
-        // Destruction happens at the end of the frame (or after t seconds of scaled time).
-        public static void Destroy(Object obj) => Destroy(obj, 0);
-        public static void Destroy(Object obj, float t)
+        // Destruction happens at the end of the frame.
+        public static void Destroy(Object obj)
         {
             if (obj is null || obj.destroyed) return;
-            Engine.QueueDestroy(obj, t);
+            Engine.QueueDestroy(obj);
         }
-        public static void DestroyObject(Object obj) => Destroy(obj, 0);
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) { if (!(obj is null)) Engine.DestroyNow(obj); }
+        public static void DestroyObject(Object obj) => Destroy(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -66,26 +57,16 @@ namespace UnityEngine
             }
             return null;
         }
-
-        // Placeholders and assets copy shallowly (Material, ScriptableObject, ...).
-        internal virtual Object CloneAsset() => (Object)MemberwiseClone();
-        internal void NewIdentity() { destroyed = false; id = ++nextId; }
     }
 
-    // Instantiate: copies a hierarchy and its serialized fields, remapping references inside the copy.
+    // Instantiate (of a GameObject or a component): copies the hierarchy and its serialized fields, remapping references
+    // inside the copy.
     internal static class Cloner
     {
-        public static Object Instantiate(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+        public static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original is null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject sourceGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (sourceGo is null)
-            {
-                Object copy = original.CloneAsset();
-                copy.NewIdentity();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject sourceGo = original as GameObject ?? ((Component)original).gameObject;
 
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject clone = CloneTree(sourceGo, map);
@@ -94,12 +75,9 @@ namespace UnityEngine
                     CopyFields(src, (Component)pair.Value, map);
             clone.name = sourceGo.name + "(Clone)";
 
-            Transform t = clone.transform;
-            if (parent != null) t.SetParentRaw(parent, false);
-            t.position = position ?? (parent == null ? sourceGo.transform.position : t.position);
-            t.rotation = rotation ?? (parent == null ? sourceGo.transform.rotation : t.rotation);
-            if (parent == null) Engine.AddRoot(clone);
-            else if (parent.gameObject.IsLive && clone.activeInHierarchy) Engine.Activate(clone);
+            clone.transform.position = position ?? sourceGo.transform.position;
+            clone.transform.rotation = rotation ?? sourceGo.transform.rotation;
+            Engine.AddRoot(clone);
             return map[original];
         }
 
@@ -107,22 +85,21 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name, src.transform is RectTransform);
             go.tag = src.tag;
-            go.activeSelfRaw = src.activeSelf;
+            go.activeSelf = src.activeSelf;
             map[src] = go;
             Transform st = src.transform, t = go.transform;
             map[st] = t;
             t.localPosition = st.localPosition;
             t.localRotation = st.localRotation;
             t.localScale = st.localScale;
-            if (st is RectTransform srt) ((RectTransform)t).CopyRect(srt);
-            foreach (Component c in src.components)
+            if (st is RectTransform srt && t is RectTransform rt)
             {
-                if (c is Transform || c.destroyed) continue;
-                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
-                copy.gameObject = go;
-                go.components.Add(copy);
-                map[c] = copy;
+                rt.anchoredPosition = srt.anchoredPosition;
+                rt.offsetMin = srt.offsetMin;
+                rt.offsetMax = srt.offsetMax;
             }
+            foreach (Component c in src.components)
+                if (!(c is Transform) && !c.destroyed) map[c] = go.NewComponent(c.GetType());
             foreach (Transform child in st.children)
             {
                 GameObject cc = CloneTree(child.gameObject, map);
@@ -139,20 +116,20 @@ namespace UnityEngine
         }
 
         // Engine types keep their state (all fields but [NonSerialized], readonly and runtime-only collections such as
-        // dictionaries, which start fresh); game types follow the engine's rule: public or [SerializeField].
-        internal static bool IsSerialized(FieldInfo f)
+        // dictionaries, which start fresh); game types keep their public fields of serializable types (the engine's
+        // rule; the game marks no private field [SerializeField]).
+        static bool IsSerialized(FieldInfo f)
         {
             if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) return false;
             if (f.DeclaringType.Assembly == typeof(Object).Assembly) return f.FieldType.IsValueType || IsSerializableType(f.FieldType);
-            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
-            return IsSerializableType(f.FieldType);
+            return f.IsPublic && IsSerializableType(f.FieldType);
         }
 
-        internal static bool IsSerializableType(Type t)
+        static bool IsSerializableType(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType());
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(t.GetGenericArguments()[0]);
+            if (IsList(t)) return IsSerializableType(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t)) return false;
             if (t.Assembly == typeof(Object).Assembly) return true;
             return t.IsSerializable && !t.IsGenericType && t.Assembly != typeof(object).Assembly;
@@ -173,7 +150,7 @@ namespace UnityEngine
                 }
             }
             Type t = v.GetType();
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            if (IsList(t))
             {
                 var list = (IList)Activator.CreateInstance(t);
                 foreach (object e in (IList)v) list.Add(CopyValue(e, map));
@@ -182,11 +159,17 @@ namespace UnityEngine
             bool ownType = t.Assembly == typeof(Object).Assembly || (t.IsSerializable && t.Assembly != typeof(object).Assembly);
             if (!ownType || v is Delegate || t.IsPrimitive || t.IsEnum) return v;
             if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return v;
-            object clone = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) == null
-                ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t)
-                : Activator.CreateInstance(t, true);
+            object clone = NewBlank(t);
             CopyFields(v, clone, map);
             return clone;
         }
+
+        internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+
+        // A [Serializable] class without a parameterless constructor is made blank, as the engine's loader does.
+        internal static object NewBlank(Type t) =>
+            t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(t, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
     }
 }

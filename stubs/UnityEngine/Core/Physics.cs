@@ -18,7 +18,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
     }
 
     public class BoxCollider : Collider
@@ -42,10 +41,9 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
 
-        internal Vector3 WorldCenter => transform.TransformPoint(center);
+        internal Vector3 WorldCenter => transform.position;
         internal float WorldRadius
         {
             get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
@@ -53,31 +51,23 @@ namespace UnityEngine
         public override Bounds bounds => new Bounds(WorldCenter, Vector3.one * (WorldRadius * 2));
     }
 
+    // Marks the colliders on and below it as one moving body for the overlap test. Views set isKinematic and
+    // useGravity, which nothing reads.
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1;
     }
 
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
-        public Transform transform => gameObject.transform;
         public ContactPoint[] contacts { get; internal set; }
-        public Vector3 relativeVelocity => Vector3.zero;
     }
 
     // Each frame: overlapping pairs (one side with a Rigidbody on it or above it) get Enter on first overlap,
@@ -129,8 +119,8 @@ namespace UnityEngine
                     else
                     {
                         string msg = first ? "OnCollisionEnter" : "OnCollisionStay";
-                        Deliver(a, msg, MakeCollision(a, b, boxes, point));
-                        Deliver(b, msg, MakeCollision(b, a, boxes, point));
+                        Deliver(a, msg, MakeCollision(b, point));
+                        Deliver(b, msg, MakeCollision(a, point));
                     }
                 }
             }
@@ -146,26 +136,17 @@ namespace UnityEngine
             touching = now;
         }
 
-        static Collision MakeCollision(Collider self, Collider other, Dictionary<Collider, Bounds> boxes, Vector3 point)
-        {
-            Vector3 normal = (boxes[self].center - boxes[other].center).normalized;
-            return new Collision
-            {
-                gameObject = other.gameObject,
-                collider = other,
-                rigidbody = other.attachedRigidbody,
-                contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } }
-            };
-        }
+        static Collision MakeCollision(Collider other, Vector3 point) =>
+            new Collision { gameObject = other.gameObject, contacts = new[] { new ContactPoint { point = point } } };
 
         // The message goes to the collider's object and to the object holding its Rigidbody.
         static void Deliver(Collider self, string message, object arg)
         {
             if (self.destroyed) return;
             GameObject go = self.gameObject;
-            Engine.SendMessage(go, message, arg, true, false);
+            Engine.SendMessage(go, message, arg, true);
             Rigidbody rb = self.attachedRigidbody;
-            if (!(rb is null) && !ReferenceEquals(rb.gameObject, go)) Engine.SendMessage(rb.gameObject, message, arg, true, false);
+            if (!(rb is null) && !ReferenceEquals(rb.gameObject, go)) Engine.SendMessage(rb.gameObject, message, arg, true);
         }
 
         static bool Overlap(Collider a, Collider b, Bounds ba, Bounds bb, out Vector3 point)

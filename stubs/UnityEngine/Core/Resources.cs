@@ -14,8 +14,8 @@ namespace UnityEngine
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        // A view file is a prefab (GameObject root) or a ScriptableObject asset (root named by its class);
-        // any other file is text. Art asked for by a path with no file is a blank placeholder named by the path.
+        // A view file is a prefab (GameObject root) or a ScriptableObject asset (root named by its class); a TextAsset
+        // is a file's text. Art asked for by a path with no file is a blank placeholder named by the path.
         public static Object Load(string path, Type type)
         {
             string file = FindFile(path);
@@ -29,16 +29,12 @@ namespace UnityEngine
             return null;
         }
 
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 
         static string FindFile(string path)
         {
-            foreach (string ext in new[] { ".xml", ".txt", ".json" })
-            {
-                string f = Path.Combine(Engine.ResourcesFolder, path + ext);
-                if (File.Exists(f)) return f;
-            }
-            return null;
+            string f = Path.Combine(Engine.ResourcesFolder, path + ".xml");
+            return File.Exists(f) ? f : null;
         }
 
         static Object Cached(string key, Func<Object> make)
@@ -53,14 +49,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded => name != null;
-        public int buildIndex { get; internal set; }
-        public bool IsValid() => name != null;
     }
 
     public static class SceneManager
@@ -71,9 +64,12 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => active;
 
-        // Both load at the end of the current frame, as the engine does.
-        public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.QueueSceneLoad(sceneName);
-        public static void LoadScene(string sceneName) => Engine.QueueSceneLoad(sceneName);
+        // Loads at the end of the current frame, as the engine does.
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            Engine.QueueSceneLoad(sceneName);
+            return new AsyncOperation();
+        }
 
         internal static void RaiseSceneLoaded(Scene scene)
         {

@@ -4,32 +4,22 @@ namespace UnityEngine
 {
     public enum EventType
     {
-        MouseDown = 0,
         MouseUp = 1,
-        Repaint = 7,
-        Layout = 8
+        Repaint = 7
     }
 
     public enum FocusType
     {
-        Keyboard = 1,
         Passive = 2
     }
 
     public class Event
     {
-        private static readonly Event sCurrent = new Event();
-
-        public static Event current
-        {
-            get { return sCurrent; }
-        }
-
-        public EventType type { get; set; } = EventType.Repaint;
+        public static Event current { get; } = new Event();
 
         public EventType GetTypeForControl(int controlID)
         {
-            return type;
+            return EventType.Repaint;
         }
     }
 
@@ -40,11 +30,6 @@ namespace UnityEngine
         public static int GetControlID(FocusType focus)
         {
             return ++sNextControlId;
-        }
-
-        internal static void Reset()
-        {
-            sNextControlId = 0;
         }
     }
 }

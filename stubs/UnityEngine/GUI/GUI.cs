@@ -3,6 +3,7 @@
 // the next Button/Toggle/SelectionGrid entry with it clicked once; text queued by Engine.TypeText is what the next
 // TextField returns.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -62,17 +63,14 @@ namespace UnityEngine
         {
             for (int i = 0; i < contents.Length; i++)
             {
-                if (TakeClick(contents[i].text))
+                if (sClicks.Remove(contents[i].text))
                 {
                     selected = i;
                     changed = true;
                     break;
                 }
             }
-            List<string> items = new List<string>();
-            for (int i = 0; i < contents.Length; i++)
-                items.Add(i == selected ? "[" + contents[i].text + "]" : contents[i].text);
-            sDrawn.Add("choice: " + string.Join(" | ", items));
+            sDrawn.Add("choice: " + string.Join(" | ", contents.Select((c, i) => i == selected ? "[" + c.text + "]" : c.text)));
             return selected;
         }
 
@@ -96,12 +94,12 @@ namespace UnityEngine
         internal static bool DoButton(string text)
         {
             sDrawn.Add("button: " + text);
-            return TakeClick(text);
+            return sClicks.Remove(text);
         }
 
         internal static bool DoToggle(bool value, string text)
         {
-            if (TakeClick(text))
+            if (sClicks.Remove(text))
             {
                 value = !value;
                 changed = true;
@@ -125,25 +123,15 @@ namespace UnityEngine
             sDrawn.Add("field: \"" + text + "\"");
             return text;
         }
-
-        internal static Rect DoWindow(int id, Rect screenRect, WindowFunction func, string text)
-        {
-            sDrawn.Add("window: " + text);
-            func(id);
-            return screenRect;
-        }
-
-        private static bool TakeClick(string caption)
-        {
-            return sClicks.Remove(caption);
-        }
     }
 
     public static class GUILayout
     {
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)
         {
-            return GUI.DoWindow(id, screenRect, func, text);
+            GUI.sDrawn.Add("window: " + text);
+            func(id);
+            return screenRect;
         }
 
         public static void Label(string text, params GUILayoutOption[] options)

@@ -4,15 +4,7 @@ namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        UpperLeft
     }
 
     public class RectOffset
@@ -90,19 +82,14 @@ namespace UnityEngine
         }
     }
 
+    // A tooltip is taken but never shown.
     public class GUIContent
     {
-        public string text { get; set; }
-        public string tooltip { get; set; }
+        public string text { get; }
 
-        public GUIContent(string text) : this(text, string.Empty)
-        {
-        }
-
-        public GUIContent(string text, string tooltip)
+        public GUIContent(string text, string tooltip = "")
         {
             this.text = text;
-            this.tooltip = tooltip;
         }
     }
 }

@@ -6,8 +6,6 @@ namespace UnityEngine.Advertisements
 {
     public enum ShowResult
     {
-        Failed,
-        Skipped,
         Finished
     }
 
@@ -21,10 +19,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             Debug.Log("Ads stand-in: video " + placementId + " played to the end");
-            if (showOptions != null && showOptions.resultCallback != null)
-            {
-                showOptions.resultCallback(ShowResult.Finished);
-            }
+            showOptions.resultCallback?.Invoke(ShowResult.Finished);
         }
     }
 }

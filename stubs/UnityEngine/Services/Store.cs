@@ -29,11 +29,6 @@ namespace UnityEngine.Purchasing
         public static void Purchase(string productId)
         {
             Debug.Log("Store stand-in: " + productId + (Pays ? " paid" : " not paid"));
-            if (mListener == null)
-            {
-                return;
-            }
-
             if (Pays)
             {
                 mListener.OnPurchased(productId);

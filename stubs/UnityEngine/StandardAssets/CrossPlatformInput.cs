@@ -9,79 +9,33 @@ namespace UnityStandardAssets.CrossPlatformInput
 {
     public static class CrossPlatformInputManager
     {
-        private static readonly Dictionary<string, VirtualAxis> sAxes = new Dictionary<string, VirtualAxis>();
-
-        public static void RegisterVirtualAxis(VirtualAxis axis)
-        {
-            sAxes[axis.name] = axis;
-        }
-
-        public static void UnRegisterVirtualAxis(string name)
-        {
-            sAxes.Remove(name);
-        }
+        private static readonly Dictionary<string, float> sAxes = new Dictionary<string, float>();
 
         /// <summary>
-        /// An axis nobody registered yet is made on first use and reads 0.
+        /// An axis nobody set reads 0.
         /// </summary>
         public static float GetAxisRaw(string name)
         {
-            return Axis(name).GetValue;
+            float value;
+            sAxes.TryGetValue(name, out value);
+            return value;
         }
 
         public static void SetAxis(string name, float value)
         {
-            Axis(name).Update(value);
+            sAxes[name] = value;
         }
 
         internal static void Reset()
         {
             sAxes.Clear();
         }
-
-        private static VirtualAxis Axis(string name)
-        {
-            VirtualAxis axis;
-            if (!sAxes.TryGetValue(name, out axis))
-            {
-                axis = new VirtualAxis(name);
-                sAxes[name] = axis;
-            }
-            return axis;
-        }
-
-        public class VirtualAxis
-        {
-            private float mValue;
-
-            public VirtualAxis(string name)
-            {
-                this.name = name;
-            }
-
-            public string name { get; private set; }
-
-            public float GetValue
-            {
-                get { return mValue; }
-            }
-
-            public void Update(float value)
-            {
-                mValue = value;
-            }
-
-            public void Remove()
-            {
-                if (sAxes.TryGetValue(name, out VirtualAxis current) && current == this)
-                    UnRegisterVirtualAxis(name);
-            }
-        }
     }
 
     /// <summary>
     /// On-screen stick: dragging moves the knob up to MovementRange from where the press began and sets the
-    /// virtual axes to the offset over MovementRange (-1..1); releasing puts it back and sets them to 0.
+    /// virtual axes to the offset over MovementRange (-1..1); releasing puts it back and sets them to 0, as do
+    /// enabling and disabling it (the engine registers fresh axes and removes them).
     /// The start point is taken at pointer down, because VirtualJoystick moves the stick to the touch first.
     /// </summary>
     public class Joystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDragHandler
@@ -99,38 +53,25 @@ namespace UnityStandardAssets.CrossPlatformInput
         public string verticalAxisName = "Vertical";
 
         [NonSerialized] private Vector3 mStartPos;
-        [NonSerialized] private bool mUseX;
-        [NonSerialized] private bool mUseY;
-        [NonSerialized] private CrossPlatformInputManager.VirtualAxis mHorizontalAxis;
-        [NonSerialized] private CrossPlatformInputManager.VirtualAxis mVerticalAxis;
+
+        private bool UseX
+        {
+            get { return axesToUse != AxisOption.OnlyVertical; }
+        }
+
+        private bool UseY
+        {
+            get { return axesToUse != AxisOption.OnlyHorizontal; }
+        }
 
         private void OnEnable()
         {
-            mUseX = axesToUse == AxisOption.Both || axesToUse == AxisOption.OnlyHorizontal;
-            mUseY = axesToUse == AxisOption.Both || axesToUse == AxisOption.OnlyVertical;
-            if (mUseX)
-            {
-                mHorizontalAxis = new CrossPlatformInputManager.VirtualAxis(horizontalAxisName);
-                CrossPlatformInputManager.RegisterVirtualAxis(mHorizontalAxis);
-            }
-            if (mUseY)
-            {
-                mVerticalAxis = new CrossPlatformInputManager.VirtualAxis(verticalAxisName);
-                CrossPlatformInputManager.RegisterVirtualAxis(mVerticalAxis);
-            }
-        }
-
-        private void Start()
-        {
-            mStartPos = transform.position;
+            UpdateVirtualAxes(mStartPos);
         }
 
         private void OnDisable()
         {
-            if (mUseX)
-                mHorizontalAxis.Remove();
-            if (mUseY)
-                mVerticalAxis.Remove();
+            UpdateVirtualAxes(mStartPos);
         }
 
         public void OnPointerDown(PointerEventData data)
@@ -141,9 +82,9 @@ namespace UnityStandardAssets.CrossPlatformInput
         public void OnDrag(PointerEventData data)
         {
             Vector3 newPos = Vector3.zero;
-            if (mUseX)
+            if (UseX)
                 newPos.x = Mathf.Clamp((int)(data.position.x - mStartPos.x), -MovementRange, MovementRange);
-            if (mUseY)
+            if (UseY)
                 newPos.y = Mathf.Clamp((int)(data.position.y - mStartPos.y), -MovementRange, MovementRange);
             transform.position = new Vector3(mStartPos.x + newPos.x, mStartPos.y + newPos.y, mStartPos.z);
             UpdateVirtualAxes(transform.position);
@@ -158,10 +99,10 @@ namespace UnityStandardAssets.CrossPlatformInput
         private void UpdateVirtualAxes(Vector3 value)
         {
             Vector3 delta = value - mStartPos;
-            if (mUseX)
-                mHorizontalAxis.Update(delta.x / MovementRange);
-            if (mUseY)
-                mVerticalAxis.Update(delta.y / MovementRange);
+            if (UseX)
+                CrossPlatformInputManager.SetAxis(horizontalAxisName, delta.x / MovementRange);
+            if (UseY)
+                CrossPlatformInputManager.SetAxis(verticalAxisName, delta.y / MovementRange);
         }
     }
 }

@@ -16,13 +16,6 @@ namespace UnityEngine
         private static GameObject sHeldObject;
         private static PointerEventData sHeldData;
 
-        static partial void UiFrameBegin()
-        {
-            GUI.sDrawn = new List<string>();
-            GUI.changed = false;
-            GUIUtility.Reset();
-        }
-
         static partial void UiFrameEnd()
         {
             sLastGui = GUI.sDrawn;
@@ -42,9 +35,6 @@ namespace UnityEngine
             GUI.sTypedText = null;
             GUI.skin = new GUISkin();
             GUI.contentColor = Color.white;
-            GUI.changed = false;
-            GUIUtility.Reset();
-            Event.current.type = EventType.Repaint;
             CrossPlatformInputManager.Reset();
         }
 
@@ -61,12 +51,10 @@ namespace UnityEngine
             if (target == null)
                 return false;
 
-            PointerEventData data = new PointerEventData(null) { position = target.transform.position };
+            PointerEventData data = new PointerEventData { position = target.transform.position };
             Input.SetMouseDown(data.position);
-            Button button = FindButton(target);
+            Button button = FindHandler<Button>(target)?.GetComponent<Button>();
             GameObject press = FindHandler<IPointerDownHandler>(target);
-            if (press == null && button != null)
-                press = button.gameObject;
 
             Send<IPointerDownHandler>(press, h => h.OnPointerDown(data));
             Send<IPointerUpHandler>(press, h => h.OnPointerUp(data));
@@ -87,7 +75,7 @@ namespace UnityEngine
                 return false;
 
             Vector2 start = target.transform.position;
-            PointerEventData data = new PointerEventData(null) { position = start };
+            PointerEventData data = new PointerEventData { position = start };
             Input.SetMouseDown(start);
             GameObject press = FindHandler<IPointerDownHandler>(target);
             Send<IPointerDownHandler>(press, h => h.OnPointerDown(data));
@@ -124,9 +112,9 @@ namespace UnityEngine
         public static string DescribeScreen()
         {
             StringBuilder sb = new StringBuilder();
-            string[] printed = { null };
+            string printed = null;
             foreach (GameObject root in RootObjects())
-                Describe(root.transform, root.name, printed, sb);
+                Describe(root.transform, root.name, ref printed, sb);
             if (sLastGui.Count > 0)
             {
                 sb.AppendLine("[GUI]");
@@ -186,12 +174,6 @@ namespace UnityEngine
             return null;
         }
 
-        private static Button FindButton(GameObject go)
-        {
-            GameObject owner = FindHandler<Button>(go);
-            return owner != null ? owner.GetComponent<Button>() : null;
-        }
-
         private static void Send<T>(GameObject go, Action<T> send) where T : class
         {
             if (go == null)
@@ -209,7 +191,7 @@ namespace UnityEngine
             return behaviour == null || behaviour.isActiveAndEnabled;
         }
 
-        private static void Describe(Transform t, string section, string[] printed, StringBuilder sb)
+        private static void Describe(Transform t, string section, ref string printed, StringBuilder sb)
         {
             GameObject go = t.gameObject;
             if (!go.activeSelf)
@@ -225,16 +207,16 @@ namespace UnityEngine
             string line = DescribeWidget(go);
             if (line != null)
             {
-                if (printed[0] != section)
+                if (printed != section)
                 {
                     sb.AppendLine("[" + section + "]");
-                    printed[0] = section;
+                    printed = section;
                 }
                 sb.AppendLine("  " + line);
             }
 
             for (int i = 0; i < t.childCount; i++)
-                Describe(t.GetChild(i), section, printed, sb);
+                Describe(t.GetChild(i), section, ref printed, sb);
         }
 
         // Name and what shows of its enabled Graphic/Selectable components; null when it has none.

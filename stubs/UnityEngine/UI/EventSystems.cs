@@ -5,26 +5,24 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
+    public interface IPointerUpHandler
     {
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }
 
     public abstract class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive()
+        public bool IsActive()
         {
             return enabled && gameObject.activeInHierarchy;
         }
@@ -36,13 +34,10 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
     }
@@ -50,8 +45,7 @@ namespace UnityEngine.EventSystems
     public enum EventTriggerType
     {
         PointerDown = 2,
-        PointerUp = 3,
-        PointerClick = 4
+        PointerUp = 3
     }
 
     public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
@@ -60,33 +54,27 @@ namespace UnityEngine.EventSystems
 
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 
-        private List<Entry> mTriggers = new List<Entry>();
+        public List<Entry> triggers { get; } = new List<Entry>();
 
-        public List<Entry> triggers
-        {
-            get { return mTriggers; }
-            set { mTriggers = value; }
-        }
-
-        public virtual void OnPointerDown(PointerEventData eventData)
+        public void OnPointerDown(PointerEventData eventData)
         {
             Execute(EventTriggerType.PointerDown, eventData);
         }
 
-        public virtual void OnPointerUp(PointerEventData eventData)
+        public void OnPointerUp(PointerEventData eventData)
         {
             Execute(EventTriggerType.PointerUp, eventData);
         }
 
         private void Execute(EventTriggerType id, BaseEventData eventData)
         {
-            foreach (Entry entry in mTriggers.ToArray())
+            foreach (Entry entry in triggers.ToArray())
             {
-                if (entry.eventID == id && entry.callback != null)
+                if (entry.eventID == id)
                     entry.callback.Invoke(eventData);
             }
         }

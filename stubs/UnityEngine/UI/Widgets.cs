@@ -7,13 +7,7 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        private Color mColor = Color.white;
-
-        public virtual Color color
-        {
-            get { return mColor; }
-            set { mColor = value; }
-        }
+        public Color color { get; set; } = Color.white;
 
         public RectTransform rectTransform
         {
@@ -29,7 +23,7 @@ namespace UnityEngine.UI
     {
         private string mText = string.Empty;
 
-        public virtual string text
+        public string text
         {
             get { return mText; }
             set { mText = value ?? string.Empty; }
@@ -49,32 +43,24 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler
     {
-        private bool mInteractable = true;
-        private Image mImage;
-
-        public bool interactable
-        {
-            get { return mInteractable; }
-            set { mInteractable = value; }
-        }
+        public bool interactable { get; set; } = true;
 
         /// <summary>
-        /// The target graphic; when none is set, the Image on the same object.
+        /// The target graphic: the Image on the same object.
         /// </summary>
         public Image image
         {
-            get { return mImage != null ? mImage : GetComponent<Image>(); }
-            set { mImage = value; }
+            get { return GetComponent<Image>(); }
         }
 
         /// <summary>
         /// Its own flag and every CanvasGroup on it or above it allow interaction.
         /// </summary>
-        public virtual bool IsInteractable()
+        public bool IsInteractable()
         {
-            if (!mInteractable)
+            if (!interactable)
                 return false;
             for (Transform t = transform; t != null; t = t.parent)
             {
@@ -88,30 +74,19 @@ namespace UnityEngine.UI
         public virtual void OnPointerDown(PointerEventData eventData)
         {
         }
-
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-        }
     }
 
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
 
-        private ButtonClickedEvent mOnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get { return mOnClick; }
-            set { mOnClick = value; }
-        }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
         // What a pointer click does: nothing unless active and interactable.
         internal void Press()
         {
-            if (!IsActive() || !IsInteractable())
-                return;
-            mOnClick.Invoke();
+            if (IsActive() && IsInteractable())
+                onClick.Invoke();
         }
     }
 
@@ -120,16 +95,10 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
 
         private float mValue;
-        private SliderEvent mOnValueChanged = new SliderEvent();
 
         public float minValue { get; set; }
         public float maxValue { get; set; } = 1.0f;
-
-        public SliderEvent onValueChanged
-        {
-            get { return mOnValueChanged; }
-            set { mOnValueChanged = value; }
-        }
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
         /// <summary>
         /// Clamped to [minValue, maxValue]; a change calls the onValueChanged listeners.
@@ -143,7 +112,7 @@ namespace UnityEngine.UI
                 if (newValue == mValue)
                     return;
                 mValue = newValue;
-                mOnValueChanged.Invoke(newValue);
+                onValueChanged.Invoke(newValue);
             }
         }
 

@@ -16,20 +16,19 @@
 // - A GameObject element is an object: name, tag (default "Untagged"), active (default true), and its local
 //   position, rotation (euler degrees) and scale. Every other child element is a component named by its class
 //   (game or engine class, no namespace). Transform is implicit; <RectTransform .../> makes it a RectTransform.
-// - A component's attributes set its fields (public, or [SerializeField] private, up the class chain) or its public
-//   settable properties. Values: numbers, bools and strings invariant; enums by member name; Vector2/Vector3/Vector4
-//   "x y [z [w]]"; Quaternion as euler "x y z"; Color "r g b [a]"; Rect "x y w h".
+// - A component's attributes set its public fields or its public settable properties.
+//   Values: numbers, bools and strings invariant; enums by member name; Vector2/Vector3 "x y [z]"; Quaternion as
+//   euler "x y z"; Color "r g b [a]".
 // - Object references: "#Path/To/Child" is an object of the same file, by path from the file's root object ("#." is
 //   the root); in a scene the first segment names a root object. "@Res/Path" is a resource by its Resources path.
-//   A component-typed field gets GetComponent of that type on the object. Art (Sprite, AudioClip, Texture/Texture2D,
-//   Material, RuntimeAnimatorController, Mesh, AnimationClip) given any other value is a blank placeholder named by
-//   the value. An empty value is null.
+//   A component-typed field gets GetComponent of that type on the object. Art (Sprite, AudioClip, Material,
+//   RuntimeAnimatorController) given any other value is a blank placeholder named by the value. An empty value is null.
 // - Complex fields (arrays, List<T>, nested [Serializable] classes) are child elements named by the field; list
 //   entries are <i>: text for simple values, attributes and children for class values.
 // - A UnityEvent the inspector would wire lists <Listener target="#path" type="Class" method="Method"/>.
 // - A scene (Resources "Scenes/<Name>") has root <Scene>, whose children are the root GameObjects.
 // - A ScriptableObject asset has a root element named by its class, with fields as for a component.
-// - Any other file is text: Resources.Load<TextAsset> gives its contents.
+// - Resources.Load<TextAsset> gives a file's text (e.g. XML/ItemData.xml).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -53,12 +52,10 @@ namespace UnityEngine
 
         // ---- Entry points ----
 
-        // A prefab (not in the scene, never awake), a ScriptableObject asset, or a TextAsset for any other file.
+        // A prefab (not in the scene, never awake) or a ScriptableObject asset.
         internal static Object ReadAsset(string file, string resPath)
         {
-            XElement root;
-            try { root = XDocument.Load(file, LoadOptions.SetLineInfo).Root; }
-            catch (System.Xml.XmlException) { return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(resPath) }; }
+            XElement root = XDocument.Load(file, LoadOptions.SetLineInfo).Root;
             var ctx = new Context { File = file };
             if (root.Name.LocalName == "GameObject")
             {
@@ -67,23 +64,20 @@ namespace UnityEngine
                 return ctx.Root;
             }
             Type type = FindType(root.Name.LocalName);
-            if (type != null && typeof(ScriptableObject).IsAssignableFrom(type))
-            {
-                var asset = (ScriptableObject)Activator.CreateInstance(type, true);
-                asset.name = Path.GetFileName(resPath);
-                Fill(asset, root, ctx);
-                Engine.CallMethod(asset, "Awake", null, false, out _);
-                Engine.CallMethod(asset, "OnEnable", null, false, out _);
-                return asset;
-            }
-            return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(resPath) };
+            if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type))
+                throw Error(file, root, $"'{root.Name.LocalName}' is not a ScriptableObject class");
+            var asset = (ScriptableObject)Activator.CreateInstance(type, true);
+            asset.name = Path.GetFileName(resPath);
+            Fill(asset, root, ctx);
+            Engine.CallMethod(asset, "Awake", null, false, out _);
+            Engine.CallMethod(asset, "OnEnable", null, false, out _);
+            return asset;
         }
 
         // The root objects of Resources "<resPath>.xml" (root <Scene>), built but not yet in the scene.
         internal static List<GameObject> ReadScene(string resPath)
         {
             string file = Path.Combine(Engine.ResourcesFolder, resPath + ".xml");
-            if (!File.Exists(file)) throw new FileNotFoundException("No view for scene " + resPath, file);
             XElement root = XDocument.Load(file, LoadOptions.SetLineInfo).Root;
             if (root.Name.LocalName != "Scene") throw Error(file, root, "a scene's root element must be <Scene>");
             var ctx = new Context { File = file, SceneRoots = new List<GameObject>() };
@@ -97,9 +91,7 @@ namespace UnityEngine
         }
 
         internal static bool IsArtType(Type t) =>
-            typeof(Sprite).IsAssignableFrom(t) || typeof(AudioClip).IsAssignableFrom(t) || typeof(Texture).IsAssignableFrom(t) ||
-            typeof(Material).IsAssignableFrom(t) || typeof(RuntimeAnimatorController).IsAssignableFrom(t) ||
-            typeof(Mesh).IsAssignableFrom(t) || typeof(AnimationClip).IsAssignableFrom(t);
+            t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(Material) || t == typeof(RuntimeAnimatorController);
 
         internal static Object Placeholder(Type t, string name)
         {
@@ -121,7 +113,7 @@ namespace UnityEngine
                 {
                     case "name": break;
                     case "tag": go.tag = v; break;
-                    case "active": go.activeSelfRaw = (bool)Parse(typeof(bool), v, ctx, e); break;
+                    case "active": go.activeSelf = (bool)Parse(typeof(bool), v, ctx, e); break;
                     case "position": go.transform.localPosition = (Vector3)Parse(typeof(Vector3), v, ctx, e); break;
                     case "rotation": go.transform.localRotation = (Quaternion)Parse(typeof(Quaternion), v, ctx, e); break;
                     case "scale": go.transform.localScale = (Vector3)Parse(typeof(Vector3), v, ctx, e); break;
@@ -133,16 +125,13 @@ namespace UnityEngine
             {
                 string kind = c.Name.LocalName;
                 if (kind == "GameObject") BuildObject(c, go.transform, ctx);
-                else if (kind == "RectTransform" || kind == "Transform") ctx.Pending.Add((go.transform, c));
+                else if (kind == "RectTransform") ctx.Pending.Add((go.transform, c));
                 else
                 {
                     Type type = FindType(kind);
                     if (type == null || !typeof(Component).IsAssignableFrom(type))
                         throw Error(ctx.File, c, $"'{kind}' is not a component class");
-                    var comp = (Component)Activator.CreateInstance(type, true);
-                    comp.gameObject = go;
-                    go.components.Add(comp);
-                    ctx.Pending.Add((comp, c));
+                    ctx.Pending.Add((go.NewComponent(type), c));
                 }
             }
             return go;
@@ -166,22 +155,17 @@ namespace UnityEngine
                 Member m = FindMember(target.GetType(), c.Name.LocalName, ctx, c);
                 if (typeof(Events.UnityEventBase).IsAssignableFrom(m.Type))
                 {
-                    var ev = (Events.UnityEventBase)(m.Get(target) ?? Activator.CreateInstance(m.Type, true));
+                    var ev = (Events.UnityEventBase)m.Get(target);
                     foreach (XElement l in c.Elements("Listener"))
                     {
-                        GameObject go = ResolvePath((string)l.Attribute("target") ?? "#.", ctx, l);
+                        GameObject go = ResolvePath((string)l.Attribute("target"), ctx, l);
                         string typeName = (string)l.Attribute("type");
-                        Object listener = go;
-                        if (!string.IsNullOrEmpty(typeName))
-                        {
-                            Type lt = FindType(typeName) ?? throw Error(ctx.File, l, $"unknown type '{typeName}'");
-                            listener = go.GetComponent(lt) ?? throw Error(ctx.File, l, $"no {typeName} on '{go.name}'");
-                        }
+                        Type lt = FindType(typeName) ?? throw Error(ctx.File, l, $"unknown type '{typeName}'");
+                        Object listener = go.GetComponent(lt) ?? throw Error(ctx.File, l, $"no {typeName} on '{go.name}'");
                         ev.AddPersistentListener(listener, (string)l.Attribute("method"));
                     }
-                    m.Set(target, ev);
                 }
-                else if (m.Type.IsArray || IsList(m.Type))
+                else if (m.Type.IsArray || Cloner.IsList(m.Type))
                 {
                     Type elem = m.Type.IsArray ? m.Type.GetElementType() : m.Type.GetGenericArguments()[0];
                     var values = c.Elements("i").Select(i => ParseElement(elem, i, ctx)).ToList();
@@ -200,7 +184,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    object nested = m.Get(target) ?? New(m.Type, ctx, c);
+                    object nested = m.Get(target) ?? Cloner.NewBlank(m.Type);
                     Fill(nested, c, ctx);
                     m.Set(target, nested);
                 }
@@ -210,26 +194,14 @@ namespace UnityEngine
         static object ParseElement(Type t, XElement i, Context ctx)
         {
             if (IsSimple(t)) return Parse(t, i.Value.Trim(), ctx, i);
-            object value = New(t, ctx, i);
+            object value = Cloner.NewBlank(t);
             Fill(value, i, ctx);
             return value;
         }
 
-        // A [Serializable] class without a parameterless constructor is made blank, as the engine's loader does.
-        static object New(Type t, Context ctx, XElement e)
-        {
-            if (t.IsAbstract || t.IsInterface) throw Error(ctx.File, e, $"cannot create {t.Name}");
-            return t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-                ? Activator.CreateInstance(t, true)
-                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-        }
-
-        static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
-
         static bool IsSimple(Type t) =>
             t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) ||
-            t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Quaternion) ||
-            t == typeof(Color) || t == typeof(Rect);
+            t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Quaternion) || t == typeof(Color);
 
         // ---- Members ----
 
@@ -242,27 +214,10 @@ namespace UnityEngine
 
         static Member FindMember(Type type, string name, Context ctx, XElement e)
         {
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
-                    return new Member { Type = f.FieldType, Get = f.GetValue, Set = f.SetValue };
-            }
+            FieldInfo f = type.GetField(name, BindingFlags.Instance | BindingFlags.Public);
+            if (f != null) return new Member { Type = f.FieldType, Get = f.GetValue, Set = f.SetValue };
             PropertyInfo p = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
-            if (p != null && p.GetMethod != null)
-            {
-                MethodInfo setter = p.GetSetMethod(false);
-                return new Member
-                {
-                    Type = p.PropertyType,
-                    Get = p.GetValue,
-                    Set = (o, v) =>
-                    {
-                        if (setter != null) setter.Invoke(o, new[] { v });
-                        else if (!ReferenceEquals(p.GetValue(o), v)) throw Error(ctx.File, e, $"{type.Name}.{name} cannot be set");
-                    }
-                };
-            }
+            if (p != null && p.GetSetMethod() != null) return new Member { Type = p.PropertyType, Get = p.GetValue, Set = p.SetValue };
             throw Error(ctx.File, e, $"{type.Name} has no field or settable property '{name}'");
         }
 
@@ -274,18 +229,16 @@ namespace UnityEngine
             {
                 if (typeof(Object).IsAssignableFrom(t)) return Reference(t, v.Trim(), ctx, e);
                 if (t == typeof(string)) return v;
-                if (t == typeof(bool)) return v.Trim() == "1" || bool.Parse(v.Trim());
+                if (t == typeof(bool)) return bool.Parse(v.Trim());
                 if (t.IsEnum) return Enum.Parse(t, v.Trim(), true);
                 if (t.IsPrimitive) return Convert.ChangeType(v.Trim(), t, CultureInfo.InvariantCulture);
-                float[] f = v.Split(new[] { ' ', ',', '\t' }, StringSplitOptions.RemoveEmptyEntries)
+                float[] f = v.Split(' ', StringSplitOptions.RemoveEmptyEntries)
                     .Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
                 float At(int i, float d = 0) => i < f.Length ? f[i] : d;
                 if (t == typeof(Vector2)) return new Vector2(At(0), At(1));
                 if (t == typeof(Vector3)) return new Vector3(At(0), At(1), At(2));
-                if (t == typeof(Vector4)) return new Vector4(At(0), At(1), At(2), At(3));
                 if (t == typeof(Quaternion)) return Quaternion.Euler(At(0), At(1), At(2));
                 if (t == typeof(Color)) return new Color(At(0), At(1), At(2), At(3, 1));
-                if (t == typeof(Rect)) return new Rect(At(0), At(1), At(2), At(3));
             }
             catch (FormatException ex) { throw Error(ctx.File, e, $"bad {t.Name} value '{v}': {ex.Message}"); }
             catch (ArgumentException ex) { throw Error(ctx.File, e, $"bad {t.Name} value '{v}': {ex.Message}"); }
@@ -303,7 +256,7 @@ namespace UnityEngine
             }
             if (v[0] == '@')
             {
-                Object res = Resources.Load(v.Substring(1), t == typeof(Object) ? typeof(GameObject) : t);
+                Object res = Resources.Load(v.Substring(1), t);
                 return res ?? throw Error(ctx.File, e, $"no resource {t.Name} at '{v.Substring(1)}'");
             }
             if (IsArtType(t)) return Placeholder(t, v);
@@ -353,13 +306,8 @@ namespace UnityEngine
                 .Where(a => a != engine && a.GetReferencedAssemblies().Any(r => r.Name == engine.GetName().Name))
                 .Prepend(engine);
             foreach (Assembly a in assemblies)
-            {
-                Type[] all;
-                try { all = a.GetTypes(); }
-                catch (ReflectionTypeLoadException ex) { all = ex.Types.Where(x => x != null).ToArray(); }
-                foreach (Type type in all)
+                foreach (Type type in a.GetTypes())
                     if (!type.IsNested && !type.IsGenericTypeDefinition && type.IsClass) types[type.Name] = type;
-            }
         }
 
         // The game's assembly may not be loaded yet when the first view is read.
