@@ -51,12 +51,9 @@ namespace UnityEngine
         public override Bounds bounds => new Bounds(WorldCenter, Vector3.one * (WorldRadius * 2));
     }
 
-    // Marks the colliders on and below it as one moving body for the overlap test. Views set isKinematic and
-    // useGravity, which nothing reads.
+    // Marks the colliders on and below it as one moving body for the overlap test.
     public class Rigidbody : Component
     {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
     }
 
     public struct ContactPoint
