@@ -26,6 +26,10 @@ public class VirtualJoystick : AvUI, IPointerDownHandler, IPointerUpHandler, IDr
 
     public void OnDrag(PointerEventData eventData)
     {
+        // The joystick sensitivity from the settings scales the drag from where the touch began.
+        Vector2 touchStart = _joystickUI.position;
+        eventData.position = touchStart + (eventData.position - touchStart) * PlayerData.pInstance.pJoystickSensitivity;
+
         _joystick.OnDrag(eventData);
     }
 

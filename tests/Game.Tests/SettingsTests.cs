@@ -53,7 +53,28 @@ public class SettingsTests : GameRun
         Tap("BtnClose");
         Assert.DoesNotContain("[InfoScreen]", Screen());
         Assert.Contains("[SettingsScreen]", Screen());
+
+        // The same joystick drag in a run steers harder with the slider at its right end than at its left end.
+        float strong = SteerInARunWithTheSlider(1.0f);
+        Boot();
+        Tap("BtnSettings");
+        float weak = SteerInARunWithTheSlider(0.0f);
+        Assert.True(weak > 0 && strong > 2 * weak);
         AssertNoExceptions();
+    }
+
+    // From the settings screen: the slider at value, then into a run where one joystick drag steers the suit; how
+    // far up the screen it went.
+    private static float SteerInARunWithTheSlider(float value)
+    {
+        GameObject.Find("Slider").GetComponent<Slider>().value = value;
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Frame();
+        Play();
+        float y = Camera.main.WorldToViewportPoint(ThePlayer.transform.position).y;
+        Assert.True(Engine.Drag("VirtualJoystick", 0, 60));
+        Engine.Frame();
+        return Camera.main.WorldToViewportPoint(ThePlayer.transform.position).y - y;
     }
 
     [Fact]
