@@ -99,6 +99,12 @@ public class AbilityUpgradeUI : AvUI
         // One more of the upgrade item is one more level.
         SuitSelection.Purchase(upgradeItemID, cost, GetCurrencyType());
 
+        // As in the shop, the upgrade that reaches the item's max count unlocks the achievement.
+        if(Skill.GetCurrentUpgradeLevel(upgradeItemID) == ItemData.GetMaxCount(upgradeItemID))
+        {
+            AchievementManager.pInstance.UnlockAchievement("IGotThePower");
+        }
+
         if(_onAbilityUpgrade != null)
         {
             _onAbilityUpgrade(upgradeItemID);

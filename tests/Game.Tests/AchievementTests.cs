@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
@@ -23,12 +24,13 @@ public class AchievementTests : GameRun
         return AchievementManager.pInstance._achievements.Find(a => a._name == achievement)._tracker;
     }
 
-    // Buys the last upgrade row still for sale on the shop's upgrades tab, three times: one upgrade to its max.
-    private void BuyAnUpgradeToItsMax()
+    // Buys the last upgrade row still for sale on the shop's upgrades tab (or the suit screen's ability upgrade),
+    // three times: one upgrade to its max.
+    private void BuyAnUpgradeToItsMax(string button = "BtnBuy")
     {
         for (int i = 0; i < 3; i++)
         {
-            Tap("BtnBuy");
+            Tap(button);
             Tap("BtnYes");
             Tap("BtnOk");
         }
@@ -51,6 +53,15 @@ public class AchievementTests : GameRun
         BuyAnUpgradeToItsMax();
         Assert.Equal(3, InventoryManager.pInstance.GetCount(17));
         Assert.Equal(1, Asked("unlock CgkIach_i_got_the_power"));
+
+        // On a new save, the suit screen's ability upgrade bought to its max unlocks it as well.
+        Directory.Delete(mSaveFolder, true);
+        Boot();
+        InventoryManager.pInstance.AddCoins(800 + 2000 + 5000);
+        Tap("BtnSuitSelection");
+        BuyAnUpgradeToItsMax("BtnUpgrade");
+        Assert.Equal(3, InventoryManager.pInstance.GetCount(11));
+        Assert.Equal(2, Asked("unlock CgkIach_i_got_the_power"));
         AssertNoExceptions();
     }
 

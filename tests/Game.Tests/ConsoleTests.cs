@@ -37,6 +37,12 @@ public class ConsoleTests : GameRun
         Command("log 1");
         Assert.Contains("window: Log", Screen());
         Assert.DoesNotContain("window: Console", Screen());
+        // The log window shows what the game logs (the sign-in, signed out as a new start is), until Clear.
+        GooglePlayGames.PlayGames.Reset();
+        Tap("BtnAchievements");
+        Assert.Contains("label: AvDebug : Game services sign-in: True", Screen());
+        Click("Clear");
+        Assert.DoesNotContain("sign-in", Screen());
         Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]"));
     }
 
