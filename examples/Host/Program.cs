@@ -9,8 +9,8 @@ using UnityStandardAssets.CrossPlatformInput;
 
 static class Program
 {
-    const string HELP = "commands: frames N | wait SECONDS | tap WIDGET [N] | drag WIDGET DX DY | key Space|Escape|BackQuote"
-        + " | axis Vertical VALUE | accel X Y Z | type TEXT | click CAPTION | screen | quit";
+    const string HELP = "commands: frames N | wait SECONDS | tap WIDGET [N] | drag WIDGET DX DY | touch FINGERS [DY]"
+        + " | key Space|Escape|BackQuote | axis Vertical VALUE | accel X Y Z | type TEXT | click CAPTION | screen | quit";
 
     static int Main(string[] args)
     {
@@ -52,6 +52,7 @@ static class Program
             case "wait": Engine.Seconds(Number(rest)); return true;
             case "tap": Report(Engine.Tap(a[0], a.Length > 1 ? int.Parse(a[1]) : 0), rest); Engine.Frame(); return true;
             case "drag": Report(Engine.Drag(a[0], Number(a[1]), Number(a[2])), a[0]); Engine.Frame(); return true;
+            case "touch": Engine.Touch(int.Parse(a[0]), a.Length > 1 ? new Vector2(0, Number(a[1])) : null); Engine.Frame(); return true;
             case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Engine.Frame(); return true;
             case "axis": CrossPlatformInputManager.SetAxis(a[0], Number(a[1])); return true;
             case "accel": Engine.Acceleration = new Vector3(Number(a[0]), Number(a[1]), Number(a[2])); return true;

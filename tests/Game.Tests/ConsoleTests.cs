@@ -117,6 +117,22 @@ public class ConsoleTests : GameRun
     }
 
     [Fact]
+    public void Cheats_ThreeFourFingerTapsWithinTwoSecondsOpenThePanel()
+    {
+        StartRun();
+        void FourFingerTap() { Engine.Touch(4); Engine.Frame(); }
+        FourFingerTap();
+        FourFingerTap();
+        // The third tap comes after the two-second window: it starts a new one.
+        Engine.Seconds(2.1f);
+        FourFingerTap();
+        Assert.DoesNotContain("button: Spawn Coins", Screen());
+        FourFingerTap();
+        FourFingerTap();
+        Assert.Contains("button: Spawn Coins", Screen());
+    }
+
+    [Fact]
     public void Cheats_DropdownChoiceIsTheModifierThatSpawns()
     {
         StartRun();

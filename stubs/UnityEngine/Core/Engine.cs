@@ -72,6 +72,13 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) => Input.QueueKey(key);
 
+        // Fingers touch the screen during the next frame: each begins a touch or, given a move, moves by it.
+        public static void Touch(int fingers, Vector2? move = null)
+        {
+            for (int i = 0; i < fingers; i++)
+                Input.QueueTouch(new Touch { phase = move.HasValue ? TouchPhase.Moved : TouchPhase.Began, deltaPosition = move ?? Vector2.zero });
+        }
+
         // Loads Resources "Scenes/<name>" now, as a scene change does at the end of a frame.
         public static void LoadScene(string name)
         {

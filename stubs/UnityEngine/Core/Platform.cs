@@ -126,34 +126,38 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public Vector2 deltaPosition { get; }
-        public TouchPhase phase { get; }
+        public Vector2 deltaPosition { get; internal set; }
+        public TouchPhase phase { get; internal set; }
     }
 
     public enum KeyCode { Escape = 27, Space = 32, BackQuote = 96 }
 
-    // A key the host presses and a mouse press made by a tap hold for the next frame only (acceleration stays until
-    // changed). The host has no touch screen: there are never touches.
+    // A key the host presses, a touch it makes and a mouse press made by a tap hold for the next frame only
+    // (acceleration stays until changed).
     public static class Input
     {
         static HashSet<KeyCode> queuedKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
+        static List<Touch> queuedTouches = new List<Touch>(), frameTouches = new List<Touch>();
         static bool queuedMouse, mouseDown;
         static Vector3 mouse;
 
         public static Vector3 acceleration => Engine.Acceleration;
         public static Vector3 mousePosition => mouse;
-        public static Touch[] touches => Array.Empty<Touch>();
-        public static int touchCount => 0;
+        public static Touch[] touches => frameTouches.ToArray();
+        public static int touchCount => frameTouches.Count;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
 
         internal static void QueueKey(KeyCode key) => queuedKeys.Add(key);
+        internal static void QueueTouch(Touch touch) => queuedTouches.Add(touch);
         internal static void SetMouseDown(Vector2 screenPosition) { queuedMouse = true; mouse = screenPosition; }
 
         internal static void BeginFrame()
         {
             (keys, queuedKeys) = (queuedKeys, keys);
             queuedKeys.Clear();
+            (frameTouches, queuedTouches) = (queuedTouches, frameTouches);
+            queuedTouches.Clear();
             mouseDown = queuedMouse;
             queuedMouse = false;
         }
@@ -162,6 +166,8 @@ namespace UnityEngine
         {
             queuedKeys.Clear();
             keys.Clear();
+            queuedTouches.Clear();
+            frameTouches.Clear();
             queuedMouse = mouseDown = false;
             mouse = Vector3.zero;
         }
