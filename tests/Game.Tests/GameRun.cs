@@ -167,7 +167,7 @@ public abstract class GameRun : IDisposable
 
     protected void AssertNoExceptions()
     {
-        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        Assert.DoesNotContain(mLog, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]") || l.StartsWith("[Assert]"));
     }
 
     // A run is left the way the game leaves it, so the HUD's static subscriptions end with it.

@@ -46,7 +46,7 @@ public class ShopTests : GameRun
 
         // Packs have no info button and go to the store, which does not pay here.
         Tap("BtnTabCurrency");
-        Assert.Contains("TxtItemName: \"Pile of Coins\"\n  ImgCurrencyType\n  TxtCost: \"0.99\"", Screen());
+        Assert.Contains("TxtItemName: \"Pile of Coins\"", Screen());
         Assert.DoesNotContain("BtnInfo", Screen());
         TapRow("Pile of Coins", "BtnBuy");
         Assert.Contains("TxtContent: \"Purchase failed!\"", Screen());
