@@ -172,14 +172,19 @@ public class AvUiContainer : MonoBase
             // Add to stack.
             mUiStack.Add( newUi );
         }
+        else
+        {
+            // A reused instance moves to the top of the stack too, so the back key and later
+            // closes act on it and not on a UI hidden above.
+            mUiStack.Remove( newUi );
+            mUiStack.Add( newUi );
+        }
 
         // Set the UI as the last object.
         newUi.transform.SetAsLastSibling();
         // Display the UI.
         newUi.SetVisible( true, true );
 
-        // A reused instance is raised in the hierarchy only. Its position in mUiStack is
-        // unchanged, so IsOnTop can still report another UI. BringToTop moves both.
         return newUi;
     }
 

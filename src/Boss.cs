@@ -348,7 +348,9 @@ public class Boss : Obstacle
 #region Event handlers
 	/// <summary>
 	/// Storing the previous state lets revive resume the same state, although its timer is
-	/// rerolled.
+	/// rerolled. A boss leaving or destroyed resumes without its entry logic, so its reward and
+	/// battle end come once; the revive drops the warp drive a destroyed boss queued, so it is
+	/// queued again.
 	/// </summary>
 	private void Handle_onPlayerDeath ()
 	{
@@ -358,7 +360,14 @@ public class Boss : Obstacle
 	
 	private void Handle_onPlayerRevive ()
 	{
-		SetState (mPreviousState);
+		if((mPreviousState == BossState.LEAVE_BATTLE) || (mPreviousState == BossState.DESTROYED))
+		{
+			mCurrentState = mPreviousState;
+			if(mCurrentState == BossState.DESTROYED)
+				mLevelManager._entityManager.SpawnWarpDrive();
+		}
+		else
+			SetState (mPreviousState);
 	}
 #endregion
 }

@@ -7,6 +7,7 @@ using UnityEngine.UI;
 public class GemsRewardDialogBox : AvUI {
 
     Text mTxtContent;
+    string mContentFormat;
     AvButton mBtnClose;
 
     protected override void Awake () {
@@ -15,15 +16,15 @@ public class GemsRewardDialogBox : AvUI {
         SetVisible(false, true);
 
         mTxtContent = FindWidget<Text>("TxtContent");
+        mContentFormat = mTxtContent.text;
 
         mBtnClose = FindWidget<AvButton>("BtnClose");
 
 	}
 
     public void Show(int gemCount) {
-        // The placeholder is overwritten in the label itself, so a second Show finds no "_x_" left
-        // and keeps the first count.
-        mTxtContent.text = mTxtContent.text.Replace("_x_", gemCount.ToString());
+        // The placeholder is filled from the label's original text, so each Show gives its own count.
+        mTxtContent.text = mContentFormat.Replace("_x_", gemCount.ToString());
         SetVisible(true, true);
     }
 

@@ -168,6 +168,8 @@ public class HUD : AvUI {
         // Meters are scaled along x, so a scale of one means full.
         mHealthFill.rectTransform.localScale = Vector3.one;
         mEnergyFill.rectTransform.localScale = Vector3.one;
+        mPrevHealthPercent = 1;
+        mPrevEnergyPercent = 1;
 
         mTxtMissileCount.text = InventoryManager.pInstance.GetNumMissiles().ToString();
 
@@ -360,6 +362,7 @@ public class HUD : AvUI {
         // Fills the boss bar at once before the battle, so it does not start from the last boss's
         // value.
         StartCoroutine(AnimateMeter(mImgBossHealthFill, 1, 0));
+        mBossPrevHealthPercent = 1;
         StartCoroutine(ShowBossHealthMeter(boss));
     }
 

@@ -80,7 +80,7 @@ public class ItemData
     public static string GetParam( int itemID, string key )
     {
         Item item = mItemData._items.Find( x => x._itemID == itemID );
-        if( item != null )
+        if( item != null && item._params != null )
         {
             foreach( Pair pair in item._params )
             {

@@ -66,14 +66,17 @@ public class Modifier : MonoBase
 
     void OnEnable()
     {
-        // While enabled, this keeps whichever AudioSource the AudioManager started last.
-        // Deactivate stops that channel.
+        // While enabled, this keeps the AudioSource the AudioManager started with this modifier's
+        // own sound, and lets it go once another sound takes it. Deactivate stops that channel.
         AudioManager._onSfxStarted += AudioManager__onSfxStarted;
     }
 
     void AudioManager__onSfxStarted(AudioSource audioSource)
     {
-        mEffectSfxAudioSource = audioSource;
+        if(_effectSfx != null && audioSource.clip == _effectSfx)
+            mEffectSfxAudioSource = audioSource;
+        else if(audioSource == mEffectSfxAudioSource)
+            mEffectSfxAudioSource = null;
     }
 
     void OnDisable()

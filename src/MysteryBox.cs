@@ -115,7 +115,12 @@ public class MysteryBox : Entity
             }
 
             Modifier modifier = GetRandomModifier();
-            
+            // No tier has started yet, so the box holds nothing to give.
+            if (modifier == null)
+            {
+                return;
+            }
+
             ModifierController.pInstance.ProcessModifier(modifier);
             Utilities.ShowFloatingText(modifier._name, transform.position);
             ShowPickupAnim();

@@ -68,8 +68,9 @@ public class SamuraiClusterRocket : Obstacle
 		base.transform.rotation = Quaternion.LookRotation(vector);
 		base.transform.position += this.pCurrentSpeed * Time.deltaTime * base.transform.forward;
 		float num = Vector3.Distance(this.mTargetPos, base.transform.position);
-		// Explodes only within 0.05 units of the target.
-		if (num <= 0.05f)
+		// Explodes within 0.05 units of the target, or within this frame's step, so a long step cannot
+		// pass over it.
+		if (num <= Mathf.Max(0.05f, this.pCurrentSpeed * Time.deltaTime))
 		{
 			this.DestroyMissile();
 		}

@@ -106,12 +106,15 @@ public class Skill : MonoBase
     }
 
     /// <summary>
-    /// Keeps the AudioSource of whichever sfx AudioManager reported last. Deactivate stops that
-    /// channel.
+    /// Keeps the AudioSource that AudioManager reported for the skill's own effect sound, and lets
+    /// it go once another sound takes it. Deactivate stops that channel.
     /// </summary>
     private void AudioManager__onSfxStarted(AudioSource audioSource)
     {
-        mAudioSource = audioSource;
+        if (_effectSfx != null && audioSource.clip == _effectSfx)
+            mAudioSource = audioSource;
+        else if (audioSource == mAudioSource)
+            mAudioSource = null;
     }
 
     private void OnDisable()

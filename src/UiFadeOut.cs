@@ -71,6 +71,8 @@ public class UiFadeOut : MonoBase
     //  invoked externally to restore state of ui to original one
     public void Reset()
     {
+        // A fade still running stops, so it does not overwrite the restored alpha.
+        mIsActive = false;
         if (mCanvasGroup != null)
         {
             mCanvasGroup.alpha = mInitialAlpha;

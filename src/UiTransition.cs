@@ -12,6 +12,7 @@ public class UiTransition : MonoBehaviour
     public bool _playOnAwake = false;
 
     private TransitionState mCurrentState;
+    private bool mTriggerPending;
     public enum TransitionState
     {
         ENTERING = 0,
@@ -36,6 +37,14 @@ public class UiTransition : MonoBehaviour
     /// </summary>
     void Update()
     {
+        // The animator takes a new trigger after this frame's Update, so until then the state it
+        // sat in before does not count as finished.
+        if (mTriggerPending)
+        {
+            mTriggerPending = false;
+            return;
+        }
+
         if (mCurrentState == TransitionState.ENTERING && _animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 1.0f)
         {
                 if (!_animator.IsInTransition(0))
@@ -59,12 +68,14 @@ public class UiTransition : MonoBehaviour
     public void Enter()
     {
         mCurrentState = TransitionState.ENTERING;
+        mTriggerPending = true;
         _animator.SetTrigger(_entryAnimTrigger);
     }
 
     public void Exit()
     {
         mCurrentState = TransitionState.EXITING;
+        mTriggerPending = true;
         _animator.SetTrigger(_exitAnimTrigger);
     }
 }

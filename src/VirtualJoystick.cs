@@ -11,6 +11,7 @@ public class VirtualJoystick : AvUI, IPointerDownHandler, IPointerUpHandler, IDr
     public Joystick _joystick;
 
     private bool mIsJoystickActive;
+    private int mPointerId;
 
     /// <summary>
     /// Starts hidden; it appears only where a touch lands.
@@ -26,6 +27,11 @@ public class VirtualJoystick : AvUI, IPointerDownHandler, IPointerUpHandler, IDr
 
     public void OnDrag(PointerEventData eventData)
     {
+        if (eventData.pointerId != mPointerId)
+        {
+            return;
+        }
+
         // The joystick sensitivity from the settings scales the drag from where the touch began.
         Vector2 touchStart = _joystickUI.position;
         eventData.position = touchStart + (eventData.position - touchStart) * PlayerData.pInstance.pJoystickSensitivity;
@@ -33,8 +39,16 @@ public class VirtualJoystick : AvUI, IPointerDownHandler, IPointerUpHandler, IDr
         _joystick.OnDrag(eventData);
     }
 
+    /// <summary>
+    /// Only the finger that holds the stick lets it go.
+    /// </summary>
     public void OnPointerUp(PointerEventData eventData)
     {
+        if (eventData.pointerId != mPointerId)
+        {
+            return;
+        }
+
         mIsJoystickActive = false;
 
         _joystick.OnPointerUp(eventData);
@@ -50,6 +64,7 @@ public class VirtualJoystick : AvUI, IPointerDownHandler, IPointerUpHandler, IDr
         if (!mIsJoystickActive)
         {
             mIsJoystickActive = true;
+            mPointerId = eventData.pointerId;
 
             // Set joystick pos
             _joystickUI.position = eventData.position;

@@ -176,4 +176,40 @@ public class BossTests : GameRun
         Assert.Equal(BossState.WAIT, boss.pCurrentState);
         Assert.Equal(boss._hitpoints, boss.pCurrentHealth);
     }
+
+    [Fact]
+    public void Boss_ADeathAfterItIsBeatenAndARevivePayOnce_TheWarpDriveComes_TheNextBossMeterFallsFromFull()
+    {
+        Boot();
+        EnterCommand("addgems 5");
+        PlayerData.pInstance.SetEquippedSuit(204);
+        Play();
+        OpenCheats();
+        Boss boss = QueueBoss("Samurai");
+        Assert.True(PlayUntil(() => Fight(boss), 40));
+        CrossPlatformInputManager.SetAxis("Vertical", 0);
+
+        // Asteroids bring the suit down while the beaten boss sinks; the revive leaves its reward as it was.
+        Click("Samurai");
+        Click("Asteroid");
+        for (int i = 0; i < 13; i++) Spawn<Obstacle>("Spawn Entity");
+        for (int i = 0; i < 300 && ThePlayer.pCurrentHealth > 0; i++) Engine.Frame();
+        Engine.Frame();
+        int coins = InventoryManager.pInstance.GetNumCoins();
+        Engine.Tap("BtnUseGem");
+        Engine.Frame();
+        Assert.Equal(BossState.DESTROYED, boss.pCurrentState);
+        Assert.Equal(coins, InventoryManager.pInstance.GetNumCoins());
+        Assert.True(PlayUntil(() => Object.FindObjectOfType<WarpDrive>() != null, 20));
+
+        // The next boss's first hit takes its meter down from full.
+        Click("Asteroid");
+        Click("PirateShip");
+        Engine.ClickCaption("Spawn Entity");
+        Assert.True(PlayUntil(() => TheBoss() != null && TheBoss().pCurrentState == BossState.IDLE, 40));
+        boss = TheBoss();
+        Assert.True(PlayUntil(() => Fight(boss) || boss.pCurrentHealth < boss._hitpoints, 25));
+        Assert.InRange(BossMeter(), 0.5f, 1);
+        AssertNoExceptions();
+    }
 }

@@ -180,6 +180,14 @@ public class FlowTests : GameRun
     }
 
     [Fact]
+    public void SavedData_AValueOfATypeTheGameNeverSavesIsRefused()
+    {
+        Boot();
+        GameSaveUtil.SetValue("SOME_KEY", new System.Version(1, 0));
+        Assert.Throws<System.Exception>(() => GameSaveUtil.GetValue("SOME_KEY"));
+    }
+
+    [Fact]
     public void J22_BackClosesTheTopScreen_PausesARun_AsksToExitOnTheMenu()
     {
         Boot();

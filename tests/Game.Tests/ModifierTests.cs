@@ -121,6 +121,19 @@ public class ModifierTests : GameRun
     }
 
     [Fact]
+    public void Audio_AModifierThatEndsStopsItsOwnSound_NotTheBoxPickupsStartedAfterIt()
+    {
+        StartRun();
+        OpenCheats();
+        AudioClip pickup = Resources.Load<GameObject>("Prefabs/Entities/MysteryBox").GetComponent<MysteryBox>()._pickupSfx;
+        PickUpBox("Health");
+        Assert.True(PlayUntil(() => !Active(ModifierType.HEALTH), 1));
+        AudioSource[] channels = AudioManager.pInstance.GetComponents<AudioSource>();
+        Assert.Contains(channels, s => s.isPlaying && s.clip == pickup);
+        Assert.DoesNotContain(channels, s => s.isPlaying && s.clip == Kind("Health")._effectSfx);
+    }
+
+    [Fact]
     public void J9_ACoinMultiplierDoublesEachCoinsValueWhileItLasts()
     {
         StartRun();

@@ -113,7 +113,7 @@ public class SkillTests : GameRun
     [Fact]
     public void Audio_TheSkillsLoopingSoundStopsWhenTheSkillEnds()
     {
-        // Phase: what the suit meets while phasing makes no sound, so the skill's loop is the last sound started.
+        // Phase; a missile fired meanwhile starts sounds of its own (the button's click, the shot).
         StartRun(202);
         Skill skill = ThePlayer.pCurrentSuit._skill;
         Func<bool> looping = () => AudioManager.pInstance.GetComponents<AudioSource>()
@@ -121,6 +121,8 @@ public class SkillTests : GameRun
         Engine.Tap("BtnAbility");
         Engine.Frame();
         Assert.True(looping());
+        Tap("BtnMissile");
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<Missile>());
         Assert.True(PlayUntil(() => skill.pCooldownTimer > 0, skill.pAbilityDuration));
         Assert.False(looping());
         Assert.Contains(AudioManager.pInstance.GetComponents<AudioSource>(), s => s.isPlaying && s.loop);
@@ -156,6 +158,8 @@ public class SkillTests : GameRun
         Assert.Equal(-1, ItemData.GetMaxCount(999));
         Assert.Null(ItemData.GetParam(999, "Upgrade1_Cost"));
         Assert.Null(ItemData.GetParam(14, "NoSuchKey"));
+        // The missile item has no params at all.
+        Assert.Null(ItemData.GetParam(104, "Upgrade1_Cost"));
         Assert.Equal("Invalid Item Id", ItemData.GetResPath(999));
         // An upgrade with no entry counts as maxed out.
         Assert.Equal(-1, Skill.GetNextUpgradeCost(999));

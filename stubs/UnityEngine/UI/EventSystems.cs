@@ -38,6 +38,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
+        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
     }
