@@ -32,12 +32,16 @@ public class GuiDropdown
             Rect listRect = new Rect(box.x, box.y + box.height, box.width, box.height * items.Length);
 
             GUI.Box(listRect, string.Empty, boxStyle);
+            // Picking an entry closes the list; a change made by an earlier control is set aside
+            // meanwhile and put back after.
+            bool changedBefore = GUI.changed;
+            GUI.changed = false;
             selectedItemIndex = GUI.SelectionGrid(listRect, selectedItemIndex, items, 1, listStyle);
-            // Picking an entry closes the list.
             if (GUI.changed)
             {
                 current = null;
             }
+            GUI.changed |= changedBefore;
         }
 
         var controlId = GUIUtility.GetControlID(FocusType.Passive);

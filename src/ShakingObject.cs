@@ -24,7 +24,7 @@ public class ShakingObject : MonoBehaviour
 		{
 			if (mTimer <= _duration)
 			{
-				Vector3 randomAmount = transform.localPosition;
+				Vector3 randomAmount = mInitialPos;
 				randomAmount.x += Random.insideUnitSphere.x * _intensity;
 				randomAmount.z += Random.insideUnitSphere.z * _intensity;
 				transform.localPosition = randomAmount;
@@ -43,7 +43,10 @@ public class ShakingObject : MonoBehaviour
 			else
 			{
 				transform.localPosition = mInitialPos;
-				Destroy(this);
+				if (_removeAfterShake)
+				{
+					Destroy(this);
+				}
 			}
 		}
 	}

@@ -70,9 +70,9 @@ public class SquidInkEffect : MonoBehaviour
                     if (RectTransformUtility.RectangleContainsScreenPoint(inkRect, Input.mousePosition))
                     {
                         inkRect.gameObject.SetActive(false);
-                        // The list was taken before this click, so a count of one means this was
-                        // the last visible blotch.
-                        if (inkRects.Count == 1)            // 1 because we are not 'removing' it just yet from the inkRects list, so length is 1 vs. 0
+                        // One click may wipe several overlapping blotches, so the effect ends once
+                        // none of them is visible.
+                        if (!inkRects.Exists(x => x.gameObject.activeSelf))
                         {
                             // all ink blotches wiped out, disable effect script
                             Destroy(this.gameObject);

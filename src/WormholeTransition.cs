@@ -72,8 +72,12 @@ public class WormholeTransition : MonoBase
 
     private void AudioManager__onSfxStarted(AudioSource audioSource)
     {
-        // Keeps the latest sfx source AudioManager reports. EndTransition stops that channel.
-        mWormholeAudioSource = audioSource;
+        // Keeps the source AudioManager reports for the wormhole sound, until another sound takes
+        // it. EndTransition stops that channel.
+        if (_wormholeSfx != null && audioSource.clip == _wormholeSfx)
+            mWormholeAudioSource = audioSource;
+        else if (audioSource == mWormholeAudioSource)
+            mWormholeAudioSource = null;
     }
 
     private void OnDisable()
