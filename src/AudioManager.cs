@@ -94,6 +94,19 @@ public class AudioManager : MonoBase
     }
 
     /// <summary>
+    /// For an owner's _onSfxStarted handler: the channel it holds once a sound has started, the
+    /// started one if it plays the owner's clip, none if another sound took the held one.
+    /// </summary>
+    public static AudioSource KeepChannel(AudioSource held, AudioSource started, AudioClip ownClip)
+    {
+        if (ownClip != null && started.clip == ownClip)
+        {
+            return started;
+        }
+        return (started == held) ? null : held;
+    }
+
+    /// <summary>
     /// Stops the channel a sound was started on. Callers may hold no channel yet (null).
     /// </summary>
     public void StopChannel(AudioSource source)

@@ -73,10 +73,7 @@ public class Modifier : MonoBase
 
     void AudioManager__onSfxStarted(AudioSource audioSource)
     {
-        if(_effectSfx != null && audioSource.clip == _effectSfx)
-            mEffectSfxAudioSource = audioSource;
-        else if(audioSource == mEffectSfxAudioSource)
-            mEffectSfxAudioSource = null;
+        mEffectSfxAudioSource = AudioManager.KeepChannel(mEffectSfxAudioSource, audioSource, _effectSfx);
     }
 
     void OnDisable()

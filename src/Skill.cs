@@ -111,10 +111,7 @@ public class Skill : MonoBase
     /// </summary>
     private void AudioManager__onSfxStarted(AudioSource audioSource)
     {
-        if (_effectSfx != null && audioSource.clip == _effectSfx)
-            mAudioSource = audioSource;
-        else if (audioSource == mAudioSource)
-            mAudioSource = null;
+        mAudioSource = AudioManager.KeepChannel(mAudioSource, audioSource, _effectSfx);
     }
 
     private void OnDisable()

@@ -74,10 +74,7 @@ public class WormholeTransition : MonoBase
     {
         // Keeps the source AudioManager reports for the wormhole sound, until another sound takes
         // it. EndTransition stops that channel.
-        if (_wormholeSfx != null && audioSource.clip == _wormholeSfx)
-            mWormholeAudioSource = audioSource;
-        else if (audioSource == mWormholeAudioSource)
-            mWormholeAudioSource = null;
+        mWormholeAudioSource = AudioManager.KeepChannel(mWormholeAudioSource, audioSource, _wormholeSfx);
     }
 
     private void OnDisable()
