@@ -157,7 +157,7 @@ public class CheatsUI : MonoBehaviour
 		mCoinCount = GUI.TextField (new Rect (Screen.width * 0.59f, Screen.height * 0.22f, Screen.width * 0.1f, Screen.height * 0.05f), mCoinCount, 6);
 		mCoinCount = Regex.Replace (mCoinCount, "[^0-9]", string.Empty);
 
-		if (GUI.Button (new Rect(Screen.width * 0.59f, Screen.height * 0.15f, Screen.width * 0.1f, Screen.height * 0.05f), "Spawn Coins", btnStyle))
+		if (GUI.Button (new Rect(Screen.width * 0.59f, Screen.height * 0.15f, Screen.width * 0.1f, Screen.height * 0.05f), "Spawn Coins", btnStyle) && mCoinCount.Length > 0)
 		{
 			Vector3 spawnPosition = SpawnArea.INVALID_SPAWN_LOCATION;
 
@@ -166,7 +166,6 @@ public class CheatsUI : MonoBehaviour
 			CoinChest coin = coinObj.GetComponent<CoinChest>();	
 			Vector3 randomSpawnPosition = _entityManager._spawnArea._centerSpawnPosition;	
 			coinObj.transform.position = randomSpawnPosition;
-			// Parse throws if the field was left empty, because then no digits remain.
 			coin._coinValue = System.Int32.Parse (mCoinCount);
 			coin.Init();
 			_entityManager.OnEntitySpawn(coin, true);

@@ -213,11 +213,11 @@ public class Entity : MonoBase
             {
                 size = bounds.z;
             }
-            else if(rotatingObj._rotationAxis.y == 0 && rotatingObj._rotationAxis.z == 1 && rotatingObj._rotationAxis.z == 0)
+            else if(rotatingObj._rotationAxis.x == 0 && rotatingObj._rotationAxis.y == 1 && rotatingObj._rotationAxis.z == 0)
             {
                 size = bounds.y;
             }
-            else if (rotatingObj._rotationAxis.y == 0 && rotatingObj._rotationAxis.z == 0 && rotatingObj._rotationAxis.z == 1)
+            else if (rotatingObj._rotationAxis.x == 0 && rotatingObj._rotationAxis.y == 0 && rotatingObj._rotationAxis.z == 1)
             {
                 size = bounds.y;
             }

@@ -22,8 +22,7 @@ public class EntityManager : MonoBase
 	protected LevelManager mLevelManager;
 	protected List<Entity> mActiveEntities;
 	/// <summary>
-	/// Sum of _spawnWeight for entities added with blockSpawnArea true; it drops again when such an
-	/// entity is destroyed.
+	/// Sum of _spawnWeight for the active entities; it drops again when one of them is destroyed.
 	/// </summary>
 	protected int mTotalSpawnWeight;
 
@@ -160,8 +159,8 @@ public class EntityManager : MonoBase
 			MinMax spawnArea = new MinMax((entity.pCollider.bounds.min.y), (entity.pCollider.bounds.max.y));
 
 			BlockSpawnArea(spawnArea);
-			mTotalSpawnWeight += entity._spawnWeight;
 		}
+		mTotalSpawnWeight += entity._spawnWeight;
 	}
 
 	private void Handle_onEntityDestroyed(Entity entity)

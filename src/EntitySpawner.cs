@@ -52,9 +52,9 @@ public class EntitySpawner : MonoBase
                 {
                     if (IsSpawnEnabled())
                     {
-                        // The integer overload gives 0..100 inclusive, so a chance of 100 always
-                        // fires and 0 still fires about 1 time in 101.
-                        float rand = Random.Range(0, 101);
+                        // The integer overload gives 1..100 inclusive, so a chance of 100 always
+                        // fires and 0 never does.
+                        float rand = Random.Range(1, 101);
                         if (rand <= _activateChance)
                         {
                             ExecuteSpawnLogic();

@@ -34,7 +34,7 @@ public class GemBlockSpawner : EntitySpawner
                 mManager.BlockSpawnArea(new MinMax(spawnLoc.y - totalHeight / 2, spawnLoc.y + totalHeight / 2), _areaBlockDuration * dimension._numColumns); //spawn delay should be (gapBetweenColumnSpawnsInSeconds * numColumns)
 
                 float rotateDelay = 0;
-                float rowPos = spawnLoc.y;
+                float rowPos = spawnLoc.y - totalHeight / 2 + _rowHeight / 2;
                 float colPos = spawnLoc.z;
                 for (int r = 0; r < dimension._numRows; r++)
                 {

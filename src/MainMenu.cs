@@ -223,13 +223,12 @@ public class MainMenu : AvUI
 	private IEnumerator DropCharacter()
 	{
 
-		Vector3 currPosition				= mCurrentSuit.transform.localPosition;
-		Vector3 targetPosition				= new Vector3(currPosition.x, currPosition.y - CHARACTER_DROP_SPEED, currPosition.z);
-
 		float time 							= 0f;
 
 		if(mCurrentSuit != null)
 		{
+			Vector3 currPosition				= mCurrentSuit.transform.localPosition;
+			Vector3 targetPosition				= new Vector3(currPosition.x, currPosition.y - CHARACTER_DROP_SPEED, currPosition.z);
 
 			// Wait for the trap door to open before the suit starts falling.
 			yield return new WaitForSeconds(TRAP_DOOR_ANIM_DELAY);
@@ -245,8 +244,8 @@ public class MainMenu : AvUI
 
 				yield return null;
 			}
-			ShowTrapDoorCloseAnim();
 		}
+		ShowTrapDoorCloseAnim();
 		
 	}
 

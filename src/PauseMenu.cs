@@ -69,22 +69,22 @@ public class PauseMenu : AvUI
         }
         else if (button == mBtnSoundOn)
         {
-            PlayerData.pInstance.UpdateSFXVolume(0);
+            PlayerData.pInstance?.UpdateSFXVolume(0);
             mIsSFXOn = false;
         }
         else if (button == mBtnSoundOff)
         {
-            PlayerData.pInstance.UpdateSFXVolume(1);
+            PlayerData.pInstance?.UpdateSFXVolume(1);
             mIsSFXOn = true;
         }
         else if (button == mBtnMusicOn)
         {
-            PlayerData.pInstance.UpdateMusicVolume(0);
+            PlayerData.pInstance?.UpdateMusicVolume(0);
             mIsMusicOn = false;
         }
         else if (button == mBtnMusicOff)
         {
-            PlayerData.pInstance.UpdateMusicVolume(1);
+            PlayerData.pInstance?.UpdateMusicVolume(1);
             mIsMusicOn = true;
         }
 

@@ -35,7 +35,7 @@ public class Serializer : MonoBehaviour
 		var formatter = new BinaryFormatter();
 		var stream = new MemoryStream();
 		formatter.Serialize(stream, _saveMe);
-		return Convert.ToBase64String(stream.GetBuffer());
+		return Convert.ToBase64String(stream.ToArray());
 	}
 
 	public static T StrToObject<T>(string _data) where T : class

@@ -32,7 +32,7 @@ public class SquidInkEffect : MonoBehaviour
             float   startDelay = Random.Range(0, 0.4f);
             mStartDelays.Add(startDelay);
 
-            float   growDuration = Random.Range(0.1f, 0.3f);
+            float   growDuration = _growDuration.GetRandom();
             mGrowDurations.Add(growDuration);
 
             float   totalGrowDuration = startDelay + growDuration;

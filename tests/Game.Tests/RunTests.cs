@@ -294,18 +294,20 @@ public class RunTests : GameRun
         EntityManager manager = Level._entityManager;
 
         // A coin block (its coins placed without weight) and a spaceship wreck (its parts registered without
-        // weight, the wreck with it) come by among what the spawners send.
+        // weight, the wreck with it) come by among what the spawners send. An asteroid placed without blocking
+        // its lane still weighs what it weighs, while it lives.
         Coin[] coins = Place(((CoinSpawner)Spawner("CoinSpawner"))._coinGroups[1], false).GetComponentsInChildren<Coin>();
-        Entity wreck = null;
+        Entity wreck = null, rock = null;
         for (int i = 0; i < 600; i++)
         {
             if (i == 60) wreck = Place(Spawner("ObstacleSpawner")._spawnInfo._tiers[2]._entities[1]).GetComponent<SpaceShipPart>();
+            if (i == 90) rock = Place(Spawner("ObstacleSpawner")._spawnInfo._tiers[0]._entities[0], false).GetComponent<Obstacle>();
             Engine.Frame();
             int live = manager.pActiveEntities.Sum(e => e._spawnWeight);
             Assert.True(manager.CanSpawn(manager._maxSpawnWeight - live));
             Assert.False(manager.CanSpawn(manager._maxSpawnWeight - live + 1));
         }
-        Assert.True(wreck == null && coins.All(c => c == null));
+        Assert.True(wreck == null && rock == null && coins.All(c => c == null));
         AssertNoExceptions();
     }
 
