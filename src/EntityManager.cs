@@ -56,8 +56,8 @@ public class EntityManager : MonoBase
 
 		// The rays below only feed Debug.DrawLine, so they draw in the editor and change no game
 		// state.
-		Ray topLinePoint = Camera.main.ViewportPointToRay(new Vector3(0.18f, 0.75f, 0f));
-		Ray bottomLinePoint = Camera.main.ViewportPointToRay(new Vector3(0.18f, 0.1f, 0f));
+		Ray topLineRay = Camera.main.ViewportPointToRay(new Vector3(Player.VIEWPORT_POS_X, Player.VIEWPORT_CLAMP_MAXY, 0f));
+		Ray bottomLineRay = Camera.main.ViewportPointToRay(new Vector3(Player.VIEWPORT_POS_X, Player.VIEWPORT_CLAMP_MINY, 0f));
 		// Plane through the origin spanned by the Y and Z directions, i.e. the x = 0 plane.
 		Plane planeToTest = new Plane(new Vector3(0f, 0f, 0f), new Vector3(0f, 1f, 1f), new Vector3(0f, -1f, 1f));
 
@@ -68,15 +68,15 @@ public class EntityManager : MonoBase
 		
 		float enter;
 		Vector3 point = Vector3.zero;
-		if (planeToTest.Raycast(topLinePoint, out enter))
+		if (planeToTest.Raycast(topLineRay, out enter))
 		{
-			point = topLinePoint.GetPoint(enter);
+			point = topLineRay.GetPoint(enter);
 		}
 		Debug.DrawLine(Camera.main.transform.position, point, Color.yellow);
 		
-		if (planeToTest.Raycast(bottomLinePoint, out enter))
+		if (planeToTest.Raycast(bottomLineRay, out enter))
 		{
-			point = bottomLinePoint.GetPoint(enter);
+			point = bottomLineRay.GetPoint(enter);
 		}
 		Debug.DrawLine(Camera.main.transform.position, point, Color.red);
 

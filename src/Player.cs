@@ -17,9 +17,9 @@ public class Player : MonoBase
     private const float STRAFE_TILT_THRESHOLD = 1.6f;
     private const float ACCELEROMETER_MULTIPLIER = 1.0f;
 
-    private const float VIEWPORT_CLAMP_MINY = 0.1f;
-    private const float VIEWPORT_CLAMP_MAXY = 0.75f;
-    private const float VIEWPORT_POS_X = 0.18f;
+    public const float VIEWPORT_CLAMP_MINY = 0.1f;
+    public const float VIEWPORT_CLAMP_MAXY = 0.75f;
+    public const float VIEWPORT_POS_X = 0.18f;
     private const float ENTRY_VIEWPORT_POS_X = -0.3f;
 
     private const float DAMAGE_SCREENSHAKE_INTENSITY = 0.15f;

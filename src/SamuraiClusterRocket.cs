@@ -29,10 +29,8 @@ public class SamuraiClusterRocket : Obstacle
 	{
 		get
 		{
-			float num = this._speed;
 			// Example: _speed 4 at game speed 1.5 gives 6 units per second.
-			num *= ((!this._scaleWithGameSpeed) ? 1f : GameManager.pInstance.pLevelManager.pCurrentGameSpeed);
-			return num;
+			return this._speed * (this._scaleWithGameSpeed ? GameManager.pInstance.pLevelManager.pCurrentGameSpeed : 1f);
 		}
 	}
 
@@ -46,16 +44,16 @@ public class SamuraiClusterRocket : Obstacle
 	{
 		base.Init();
 		this.mPlayerController = GameManager.pInstance.pLevelManager.pPlayerController;
-		Vector3 vector = Camera.main.WorldToViewportPoint(this.mPlayerController.transform.position);
-		vector.y = 0.75f;
-		Vector3 vector2 = Camera.main.ViewportToWorldPoint(vector);
-		Vector3 vector3 = Camera.main.WorldToViewportPoint(this.mPlayerController.transform.position);
-		vector3.y = 0.1f;
-		Vector3 vector4 = Camera.main.ViewportToWorldPoint(vector3);
+		Vector3 topViewportPos = Camera.main.WorldToViewportPoint(this.mPlayerController.transform.position);
+		topViewportPos.y = Player.VIEWPORT_CLAMP_MAXY;
+		Vector3 topWorldPos = Camera.main.ViewportToWorldPoint(topViewportPos);
+		Vector3 bottomViewportPos = Camera.main.WorldToViewportPoint(this.mPlayerController.transform.position);
+		bottomViewportPos.y = Player.VIEWPORT_CLAMP_MINY;
+		Vector3 bottomWorldPos = Camera.main.ViewportToWorldPoint(bottomViewportPos);
 		// Height is picked between 10% and 75% of viewport height at the player's screen column
 		// and depth; x is fixed at world 0.
-		float num = UnityEngine.Random.Range(vector4.y, vector2.y);
-		this.mTargetPos = new Vector3(0f, num, vector2.z);
+		float targetHeight = UnityEngine.Random.Range(bottomWorldPos.y, topWorldPos.y);
+		this.mTargetPos = new Vector3(0f, targetHeight, topWorldPos.z);
 	}
 
 	protected override void ProcessMovement()
@@ -63,14 +61,14 @@ public class SamuraiClusterRocket : Obstacle
 		Vector3 to = (this.mTargetPos - base.transform.position).normalized;
 		// Turns at most _turnRate radians per second; the zero magnitude delta keeps a unit vector
 		// for LookRotation.
-		Vector3 vector = Vector3.RotateTowards(base.transform.forward, to, this._turnRate * Time.deltaTime, 0f);
-		Debug.DrawRay(base.transform.position, vector, Color.red);
-		base.transform.rotation = Quaternion.LookRotation(vector);
+		Vector3 newForward = Vector3.RotateTowards(base.transform.forward, to, this._turnRate * Time.deltaTime, 0f);
+		Debug.DrawRay(base.transform.position, newForward, Color.red);
+		base.transform.rotation = Quaternion.LookRotation(newForward);
 		base.transform.position += this.pCurrentSpeed * Time.deltaTime * base.transform.forward;
-		float num = Vector3.Distance(this.mTargetPos, base.transform.position);
+		float distanceToTarget = Vector3.Distance(this.mTargetPos, base.transform.position);
 		// Explodes within 0.05 units of the target, or within this frame's step, so a long step cannot
 		// pass over it.
-		if (num <= Mathf.Max(0.05f, this.pCurrentSpeed * Time.deltaTime))
+		if (distanceToTarget <= Mathf.Max(0.05f, this.pCurrentSpeed * Time.deltaTime))
 		{
 			this.DestroyMissile();
 		}
