@@ -113,7 +113,7 @@ public class Attack
                     {
                         // The prefab must carry an Obstacle component, since Init is called on it
                         // with no null check.
-                        GameObject projectileObj = Object.Instantiate(_projectilePrefab) as GameObject;
+                        GameObject projectileObj = Object.Instantiate(_projectilePrefab);
                         projectileObj.transform.position = activeSpawnPoint._transform.position;
                         if (_attachToSpawnPoint)
                         {
@@ -181,7 +181,7 @@ public class Attack
                 int projectileCounter = 0;
                 while (projectileCounter < activeSpawnPoint._numProjectilesSpawned)
                 {
-                    GameObject projectileObj = Object.Instantiate(_projectilePrefab) as GameObject;
+                    GameObject projectileObj = Object.Instantiate(_projectilePrefab);
                     projectileObj.transform.position = activeSpawnPoint._transform.position;
                     if (_attachToSpawnPoint)
                     {

@@ -53,7 +53,7 @@ public class BgController : MonoBase
             BgElement prefab = _elements[Random.Range(0, _elements.Length)];
             Vector3 position = new Vector3(_depth + prefab._xOffset, _rangeY.GetRandom(), z);
 
-            GameObject elementObj = Instantiate(prefab.gameObject, position, prefab.transform.rotation) as GameObject;
+            GameObject elementObj = Instantiate(prefab.gameObject, position, prefab.transform.rotation);
             elementObj.transform.parent = mController.transform;
 
             BgElement element = elementObj.GetComponent<BgElement>();

@@ -14,7 +14,7 @@ public class Blockade : Obstacle
         {
             // Spawned at the contact point and parented to the blockade, so the effect moves and
             // is destroyed with it.
-            GameObject containerGo = Instantiate( _collideVfx, collisionPoint, Quaternion.identity ) as GameObject;
+            GameObject containerGo = Instantiate( _collideVfx, collisionPoint, Quaternion.identity );
             containerGo.transform.parent = this.transform;
         }
         // The effect and the sound are each optional and play independently.

@@ -143,7 +143,7 @@ public class Boss : Obstacle
 	{
 		if(_preBattlePickups != null)
 		{
-			GameObject pickupObj = GameObject.Instantiate (_preBattlePickups) as GameObject;
+			GameObject pickupObj = GameObject.Instantiate (_preBattlePickups);
 			pickupObj.transform.position = GameManager.pInstance.pLevelManager._entityManager._spawnArea._centerSpawnPosition;
 		}
 		else

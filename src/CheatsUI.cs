@@ -96,7 +96,7 @@ public class CheatsUI : MonoBehaviour
 			// centre after parenting, so it is never placed before it has its parent.
 			Vector3 spawnPosition = SpawnArea.INVALID_SPAWN_LOCATION;
 
-			GameObject boxObj = GameObject.Instantiate(_mysteryBox.gameObject, spawnPosition, Quaternion.identity) as GameObject;
+			GameObject boxObj = GameObject.Instantiate(_mysteryBox.gameObject, spawnPosition, Quaternion.identity);
 			boxObj.transform.parent = EntitySpawner.pParentTransform;
 			MysteryBox box = boxObj.GetComponent<MysteryBox>();	
 			Vector3 randomSpawnPosition = _entityManager._spawnArea._centerSpawnPosition;	
@@ -122,7 +122,7 @@ public class CheatsUI : MonoBehaviour
 			} 
 			else 
 			{
-				GameObject obj = GameObject.Instantiate (selectedEntity.gameObject, spawnPosition, Quaternion.identity) as GameObject;
+				GameObject obj = GameObject.Instantiate (selectedEntity.gameObject, spawnPosition, Quaternion.identity);
 				obj.transform.parent = EntitySpawner.pParentTransform;
 				Entity entityInst = obj.GetComponent <Entity> ();	
 				Vector3 randomSpawnPosition = _entityManager._spawnArea._centerSpawnPosition;	
@@ -161,7 +161,7 @@ public class CheatsUI : MonoBehaviour
 		{
 			Vector3 spawnPosition = SpawnArea.INVALID_SPAWN_LOCATION;
 
-			GameObject coinObj = GameObject.Instantiate(_coinChest.gameObject, spawnPosition, Quaternion.identity) as GameObject;
+			GameObject coinObj = GameObject.Instantiate(_coinChest.gameObject, spawnPosition, Quaternion.identity);
 			coinObj.transform.parent = EntitySpawner.pParentTransform;
 			CoinChest coin = coinObj.GetComponent<CoinChest>();	
 			Vector3 randomSpawnPosition = _entityManager._spawnArea._centerSpawnPosition;	

@@ -38,7 +38,7 @@ public class ClusterMissileSkill : Skill
 
     private void SpawnMissile()
     {
-        GameObject missileGO = (GameObject) Instantiate(_missilePrefab.gameObject);
+        GameObject missileGO = Instantiate(_missilePrefab.gameObject);
         
         if (_effectSfx != null)
         {

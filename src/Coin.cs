@@ -88,7 +88,7 @@ public class Coin : Entity
     {
         if (_pickupAnim != null)
         {
-            GameObject  pickupAnim = Instantiate(_pickupAnim, transform.position, Quaternion.identity) as GameObject;
+            GameObject  pickupAnim = Instantiate(_pickupAnim, transform.position, Quaternion.identity);
             MovingObject movingObject = pickupAnim.AddComponent<MovingObject>();
             movingObject._speed = pCurrentSpeed * 0.3f;
             movingObject._moveDirection = _moveDirection;

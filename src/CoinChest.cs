@@ -41,7 +41,7 @@ public class CoinChest : Entity
     {
         if (_pickupVfx != null)
         {
-            GameObject pickupVfxObj = Instantiate(_pickupVfx, this.transform.position, Quaternion.identity) as GameObject;
+            GameObject pickupVfxObj = Instantiate(_pickupVfx, this.transform.position, Quaternion.identity);
             MovingObject move = pickupVfxObj.AddComponent<MovingObject>();
             // The effect drifts with the chest at 30% of its speed, e.g. speed 10 gives a drift of
             // 3.

@@ -53,7 +53,7 @@ public class CoinSpawner : EntitySpawner
     /// </summary>
     protected void Spawn(GameObject templateObj, Vector3 pos)
     {
-        GameObject coinGroup = Instantiate(templateObj, pos, templateObj.transform.rotation) as GameObject;
+        GameObject coinGroup = Instantiate(templateObj, pos, templateObj.transform.rotation);
         coinGroup.transform.parent = mParentTransform;
         Entity[] entities = coinGroup.GetComponentsInChildren<Entity>();
         foreach (Entity entity in entities)

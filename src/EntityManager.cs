@@ -112,7 +112,7 @@ public class EntityManager : MonoBase
 				List<Entity> obstacles = mActiveEntities.FindAll(x => x.GetType() == typeof(Obstacle));
 				foreach (Entity obstacle in obstacles) 
 				{
-					(obstacle as Obstacle).DestroyObject();
+					obstacle.DestroyObject();
 				}
 				break;
 		}
@@ -209,7 +209,7 @@ public class EntityManager : MonoBase
 		Vector3 spawnLocation = SpawnArea.INVALID_SPAWN_LOCATION;
 
 		// Instantiated away from play first, then moved to the center spawn position.
-		GameObject entityObj = (Instantiate(entity.gameObject, spawnLocation, Quaternion.identity) as GameObject);
+		GameObject entityObj = Instantiate(entity.gameObject, spawnLocation, Quaternion.identity);
 		entityObj.transform.parent = EntitySpawner.pParentTransform;
 		Entity entityLogic = entityObj.GetComponent<Entity>();
 

@@ -146,7 +146,7 @@ public class EntitySpawner : MonoBase
 
         // The object is created first because CanSpawn and GetSpawnLocation work with the
         // component instance, not the prefab.
-        GameObject entityObj = Instantiate(templateObj, pos, Quaternion.identity) as GameObject;
+        GameObject entityObj = Instantiate(templateObj, pos, Quaternion.identity);
         entityObj.transform.parent = mParentTransform;
         Entity entity = entityObj.GetComponent<Entity>();
         if (mManager.CanSpawn(entity))

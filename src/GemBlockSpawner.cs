@@ -67,7 +67,7 @@ public class GemBlockSpawner : EntitySpawner
     /// </summary>
     protected void Spawn(GameObject templateObj, Vector3 pos, float rotateDelay)
     {
-        GameObject obj = GameObject.Instantiate(templateObj, pos, Quaternion.identity) as GameObject;
+        GameObject obj = GameObject.Instantiate(templateObj, pos, Quaternion.identity);
         obj.transform.parent = mParentTransform;
 
         Entity entity = obj.GetComponent<Entity>();

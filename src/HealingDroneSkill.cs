@@ -35,7 +35,7 @@ public class HealingDroneSkill : Skill
     {
         base.Activate();
 
-        GameObject droneObj = (GameObject) Instantiate(_dronePrefab.gameObject);
+        GameObject droneObj = Instantiate(_dronePrefab.gameObject);
         mDrone = droneObj.GetComponent<HealingDrone>();
 
         mDrone.transform.parent = GameManager.pInstance.pLevelManager.pPlayerController.transform;

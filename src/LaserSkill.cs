@@ -28,7 +28,7 @@ public class LaserSkill : Skill
 
     private void SpawnLaserBeam()
     {
-        mLaserObj = (GameObject) Instantiate(_laserPrefab.gameObject);
+        mLaserObj = Instantiate(_laserPrefab.gameObject);
         mLaserObj.transform.position = GameManager.pInstance.pLevelManager.pPlayerController.transform.position;
         // World identity rotation, not the player's rotation.
         mLaserObj.transform.rotation = Quaternion.identity;

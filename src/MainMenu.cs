@@ -114,7 +114,7 @@ public class MainMenu : AvUI
 
 		if(item != null){
 
-			mCurrentSuitObject  = Instantiate(Resources.Load(item._resPath) as GameObject) as GameObject;
+			mCurrentSuitObject  = Instantiate(Resources.Load(item._resPath) as GameObject);
 
 			mCurrentSuit		= mCurrentSuitObject.GetComponent<MiningSuit>();
 

@@ -28,7 +28,7 @@ public class Missile : Entity
     {
         if(_destroyVfx != null)
         {
-            GameObject obj = GameObject.Instantiate(_destroyVfx, transform.position, Quaternion.identity) as GameObject;
+            GameObject obj = GameObject.Instantiate(_destroyVfx, transform.position, Quaternion.identity);
             if(parent != null)
             {
                 obj.transform.parent = parent;

@@ -188,7 +188,7 @@ public class MysteryBox : Entity
     {
         if(_pickupAnim != null)
         {
-            GameObject anim = Instantiate(_pickupAnim, transform.position, Quaternion.identity) as GameObject;
+            GameObject anim = Instantiate(_pickupAnim, transform.position, Quaternion.identity);
             MovingObject movingModifierAnim = anim.AddComponent<MovingObject>();
             // The animation drifts with the scene at 30% of the box speed, so a speed of 10 gives
             // 3.

@@ -130,7 +130,7 @@ public class Obstacle : Entity
     {
         if (_destroyVfx != null)
         {
-            GameObject vfx = Instantiate(_destroyVfx, transform.position, Quaternion.identity) as GameObject;
+            GameObject vfx = Instantiate(_destroyVfx, transform.position, Quaternion.identity);
             MovingObject movingModifierAnim = vfx.AddComponent<MovingObject>();
             movingModifierAnim._speed = 0;
             movingModifierAnim._moveDirection = new Vector3(0, 0, -1);

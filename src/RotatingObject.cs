@@ -16,8 +16,8 @@ public class RotatingObject : MonoBehaviour
 		{
 			_rotationAxis = Vector3.zero;
 
-			int axisSelection = (int)(Random.Range(0, 100) % 4);
-			int axisPlane = (int)(Random.Range(0, 100) % 2);
+			int axisSelection = Random.Range(0, 100) % 4;
+			int axisPlane = Random.Range(0, 100) % 2;
 
 			switch (axisSelection)
 			{

@@ -63,7 +63,7 @@ public class SeasonalGift : AvUI
             // Shares after the first reward grant nothing and leave this dialog open.
             if (!alreadyRewared)
             {
-                GameObject seasonalRewardObj = GameObject.Instantiate(_seasonalRewardDB.gameObject) as GameObject;
+                GameObject seasonalRewardObj = GameObject.Instantiate(_seasonalRewardDB.gameObject);
                 SeasonalRewardDialog seasonalReward = seasonalRewardObj.GetComponent<SeasonalRewardDialog>();
                 seasonalReward.Show(SEASONAL_GEM_REWARD_COUNT, SEASONAL_COIN_REWARD_COUNT);
                 // The flag is set together with the grant, so a later share cannot pay out again.

@@ -157,7 +157,7 @@ public class SettingsScreen : AvUI
 			}
 
 			if(!isBonusRewarded) {
-				GameObject newGemDialog = Instantiate(_gemsRewardDB.gameObject) as GameObject;
+				GameObject newGemDialog = Instantiate(_gemsRewardDB.gameObject);
 				GemsRewardDialogBox gemDB = newGemDialog.GetComponent<GemsRewardDialogBox>();
 				
 				gemDB.Show(FBSHARE_GEM_REWARD_COUNT);

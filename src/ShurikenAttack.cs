@@ -69,7 +69,7 @@ public class ShurikenAttack : Attack
                 ShurikenWaveConfig      currWave = _waveConfig[ currentWaveIndex ];
                 foreach (float viewPosY in currWave._targetViewPosY)
                 {
-                    GameObject      projectileObj = Object.Instantiate(_projectilePrefab) as GameObject;
+                    GameObject      projectileObj = Object.Instantiate(_projectilePrefab);
                     projectileObj.transform.position = activeSpawnPoint._transform.position;
 
                     Obstacle        projectile = projectileObj.GetComponent<Obstacle>();

@@ -197,7 +197,7 @@ public class Skill : MonoBase
 
         if (_effectVfx != null)
         {
-            mVfxObj = (GameObject) Instantiate(_effectVfx);
+            mVfxObj = Instantiate(_effectVfx);
             mVfxObj.transform.parent = GameManager.pInstance.pLevelManager.pPlayerController.transform;
             mVfxObj.transform.localPosition = Vector3.zero;
             mVfxObj.transform.localRotation = Quaternion.identity;

@@ -48,7 +48,7 @@ public class Utilities
 	public static void ShowFloatingText(string text, Vector3 position, float scale = 1f, float duration = -1)
 	{
 		GameObject floatingTextRes = Resources.Load("Prefabs/FloatingTextCanvas") as GameObject;
-		GameObject floatingTextCanvas = (GameObject)MonoBehaviour.Instantiate(floatingTextRes); 
+		GameObject floatingTextCanvas = MonoBehaviour.Instantiate(floatingTextRes); 
 		floatingTextCanvas.transform.position = position;
 		FloatingText floatingText = floatingTextCanvas.GetComponentInChildren<FloatingText>();
         floatingText._destroyWhenDone = true;
