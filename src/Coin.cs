@@ -50,7 +50,7 @@ public class Coin : Entity
 
             AudioManager.pInstance.PlaySound(_pickupSound, false);
             ShowPickupAnim();
-            TriggerEvent(EntityEventType.ACQUIRED_COLLECTIBLE, 501, 1);
+            TriggerEvent(EntityEventType.ACQUIRED_COLLECTIBLE, InventoryManager.COINS_ITEM_ID, 1);
 
             // bye bye~
             Destroy(gameObject);
@@ -65,7 +65,7 @@ public class Coin : Entity
             {
                 // Magnet pull is a fixed 14 units per second toward the target, replacing normal
                 // movement; if the target is gone the coin stops.
-                transform.position = Vector3.MoveTowards(transform.position, mTargetObject.position, 14 * Time.deltaTime);
+                transform.position = Vector3.MoveTowards(transform.position, mTargetObject.position, Magnet.PULL_SPEED * Time.deltaTime);
             }
         }
         else

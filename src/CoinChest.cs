@@ -27,10 +27,10 @@ public class CoinChest : Entity
             AudioManager.pInstance.PlaySound(_pickupSound, false);
 
             ShowPickupAnim();
-            // Two events fire: one for the chest item itself (count 1) and one under item 501
+            // Two events fire: one for the chest item itself (count 1) and one under the coins item
             // carrying the coin amount.
             Entity.TriggerEvent(EntityEventType.ACQUIRED_COLLECTIBLE, _itemID, 1);
-            Entity.TriggerEvent(EntityEventType.ACQUIRED_COLLECTIBLE, 501, _coinValue);
+            Entity.TriggerEvent(EntityEventType.ACQUIRED_COLLECTIBLE, InventoryManager.COINS_ITEM_ID, _coinValue);
             // Destroy runs after the events so listeners still see a live chest during
             // notification.
             Destroy(this.gameObject);

@@ -84,10 +84,10 @@ public class EntitySpawner : MonoBase
         
         if (mParentTransform == null)
         {
-            GameObject parent = GameObject.Find("_Entities");
+            GameObject parent = GameObject.Find(EntityManager.PARENT_NAME);
             if (parent == null)
             {
-                parent = new GameObject("_Entities");
+                parent = new GameObject(EntityManager.PARENT_NAME);
             }
             mParentTransform = parent.transform;
         }

@@ -157,9 +157,9 @@ public class HUD : AvUI {
         Boss._onBattleEnd += OnBossBattleEnd;
         Boss._onHealthUpdate += OnBossHealthUpdate;
 
-        // 104 is the inventory key whose changes refresh the missile count; RemoveListener in
-        // Reset must use the same key.
-        InventoryManager.pInstance.AddListener(104, Handle_onUpdateMissiles);
+        // Changes to the missiles item refresh the missile count; RemoveListener in Reset must use
+        // the same key.
+        InventoryManager.pInstance.AddListener(InventoryManager.MISSILES_ITEM_ID, Handle_onUpdateMissiles);
 
         //misc
         mTxtDistance.text = "0";
@@ -437,7 +437,7 @@ public class HUD : AvUI {
         Boss._onBattleEnd -= OnBossBattleEnd;
         Boss._onHealthUpdate -= OnBossHealthUpdate;
 
-        InventoryManager.pInstance.RemoveListener(104, Handle_onUpdateMissiles);
+        InventoryManager.pInstance.RemoveListener(InventoryManager.MISSILES_ITEM_ID, Handle_onUpdateMissiles);
     }
 
     public override void Cleanup () {

@@ -41,8 +41,8 @@ public class Item
     public Pair[] _params;
 
     /// <summary>
-    /// Stays 1 when the XML has no currencyType element.
+    /// Stays COIN when the XML has no currencyType element.
     /// </summary>
     [XmlElement( "currencyType" )]
-    public int _currencyType = 1;
+    public int _currencyType = (int)CurrencyType.COIN;
 }

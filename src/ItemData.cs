@@ -61,7 +61,7 @@ public class ItemData
         }
 
         // -1 marks an unknown id for the numeric getters.
-        return -1;
+        return (int)Category.INVALID;
     }
 
 

@@ -85,7 +85,7 @@ public class MainMenu : AvUI
         }
 
         // Check for gifts
-        if( GameManager.pInstance.pPreviousGameState == default(GameState) )
+        if( GameManager.pInstance.pPreviousGameState == GameState.SPLASH )
         {
             ShowSeasonalGiftDialog();
         }

@@ -77,7 +77,7 @@ public class ShopMenuItem : AvUI
 
 				// Upgrades have three upgrade slots; the owned count from the inventory is the
 				// number already bought.
-				int maxUpgrades = 3;
+				int maxUpgrades = ItemData.POWERUP_MAX_UPGRADE_COUNT;
 
 				int currentUpgrades = InventoryManager.pInstance.GetCount(item._itemID);
 

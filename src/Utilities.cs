@@ -5,7 +5,7 @@ public class Utilities
 {
 	public static void ShowGenericDB(string title, string content, bool showYes, bool showNo, bool showOk, DialogBoxCallback yesCallback, DialogBoxCallback noCallback, DialogBoxCallback okCallback)
 	{
-        GameObject dialogBoxRes = Resources.Load("Prefabs/UI/AvDialogBox") as GameObject;
+        GameObject dialogBoxRes = Resources.Load(AvDialogBox.RES_PATH) as GameObject;
         AvDialogBox dialogBoxUi = dialogBoxRes.GetComponent<AvDialogBox>();
 
         if (dialogBoxUi != null)
