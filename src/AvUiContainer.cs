@@ -58,7 +58,7 @@ public class AvUiContainer : MonoBase
     }
 
 
-    private void SceneManager_sceneLoaded( UnityEngine.SceneManagement.Scene arg0, UnityEngine.SceneManagement.LoadSceneMode arg1 )
+    private void SceneManager_sceneLoaded( UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode )
     {
         // GameObject.Find only returns active objects, so an inactive "_UI" root is not collected.
         GameObject sceneUIParent = GameObject.Find( SCENE_UI_PARENT_NAME );
@@ -348,8 +348,8 @@ public class AvUiContainer : MonoBase
             // Show the UIs present in the scene in reverse order.
             for( int i = mSceneUIs.Count - 1; i >= 0; i-- )
             {
-                AvUI lastUi = mSceneUIs[ i ];
-                lastUi.SetVisible( true, true );
+                AvUI sceneUi = mSceneUIs[ i ];
+                sceneUi.SetVisible( true, true );
             }
         }
     }

@@ -14,8 +14,8 @@ public class Blockade : Obstacle
         {
             // Spawned at the contact point and parented to the blockade, so the effect moves and
             // is destroyed with it.
-            GameObject containerGo = Instantiate( _collideVfx, collisionPoint, Quaternion.identity );
-            containerGo.transform.parent = this.transform;
+            GameObject vfxObj = Instantiate( _collideVfx, collisionPoint, Quaternion.identity );
+            vfxObj.transform.parent = this.transform;
         }
         // The effect and the sound are each optional and play independently.
         if( _collideSfx != null )

@@ -122,11 +122,11 @@ public class CheatsUI : MonoBehaviour
 			} 
 			else 
 			{
-				GameObject obj = GameObject.Instantiate (selectedEntity.gameObject, spawnPosition, Quaternion.identity);
-				obj.transform.parent = EntitySpawner.pParentTransform;
-				Entity entityInst = obj.GetComponent <Entity> ();	
+				GameObject entityObj = GameObject.Instantiate (selectedEntity.gameObject, spawnPosition, Quaternion.identity);
+				entityObj.transform.parent = EntitySpawner.pParentTransform;
+				Entity entityInst = entityObj.GetComponent <Entity> ();	
 				Vector3 randomSpawnPosition = _entityManager._spawnArea._centerSpawnPosition;	
-				obj.transform.position = randomSpawnPosition;
+				entityObj.transform.position = randomSpawnPosition;
 				entityInst.Init();
 				_entityManager.OnEntitySpawn(entityInst, true);
 			}
@@ -163,12 +163,12 @@ public class CheatsUI : MonoBehaviour
 
 			GameObject coinObj = GameObject.Instantiate(_coinChest.gameObject, spawnPosition, Quaternion.identity);
 			coinObj.transform.parent = EntitySpawner.pParentTransform;
-			CoinChest coin = coinObj.GetComponent<CoinChest>();	
+			CoinChest coinChest = coinObj.GetComponent<CoinChest>();	
 			Vector3 randomSpawnPosition = _entityManager._spawnArea._centerSpawnPosition;	
 			coinObj.transform.position = randomSpawnPosition;
-			coin._coinValue = System.Int32.Parse (mCoinCount);
-			coin.Init();
-			_entityManager.OnEntitySpawn(coin, true);
+			coinChest._coinValue = System.Int32.Parse (mCoinCount);
+			coinChest.Init();
+			_entityManager.OnEntitySpawn(coinChest, true);
 		}	
 
 	}
@@ -211,8 +211,8 @@ public class CheatsUI : MonoBehaviour
 		}
 	}
 
-	public static void SetVisible(bool flag)
+	public static void SetVisible(bool visible)
 	{
-		mVisible = flag;
+		mVisible = visible;
 	}
 }

@@ -67,9 +67,9 @@ public class ClusterExplosion : MonoBehaviour
         for (int c = 0; c < _triggerPoints.Count; c++)
         {
             int randomIndex = Random.Range(c, _triggerPoints.Count);
-            Transform orderIndex = _triggerPoints[c];
+            Transform triggerPoint = _triggerPoints[c];
             _triggerPoints[c] = _triggerPoints[randomIndex];
-            _triggerPoints[randomIndex] = orderIndex;
+            _triggerPoints[randomIndex] = triggerPoint;
         }
     }
 }

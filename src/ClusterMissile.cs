@@ -85,8 +85,8 @@ public class ClusterMissile : Missile
             // Reach target angle by increments or not depending on magnitude difference
             if (Mathf.Abs(crossProduct.x) > 0.1f)
             {
-                float angleSign = angle * _turnRate;
-                transform.Rotate(angleSign, 0, 0);
+                float rotationStep = angle * _turnRate;
+                transform.Rotate(rotationStep, 0, 0);
             }
         }
         else

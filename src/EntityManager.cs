@@ -135,9 +135,9 @@ public class EntityManager : MonoBase
 		return GetSpawnLocation(entity.GetSpawnSize());
 	}
 
-	public Vector3 GetSpawnLocation(float width, bool ignoreBlockedArea = false)
+	public Vector3 GetSpawnLocation(float size, bool ignoreBlockedArea = false)
 	{
-		return _spawnArea.GetViableSpawnLocation(width, ignoreBlockedArea);
+		return _spawnArea.GetViableSpawnLocation(size, ignoreBlockedArea);
 	}
 
 	public void BlockSpawnArea(MinMax spawnArea, float unblockDelay = -1)

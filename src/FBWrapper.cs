@@ -140,7 +140,7 @@ public class FBWrapper {
 		} else {
 
 			//when user will login first and will try share automatically
-			FBWrapper.Login (ShareSeasonalGiftLogin);
+			FBWrapper.Login (ShareSeasonalGiftOnLogin);
 		}
 	}
 
@@ -179,11 +179,11 @@ public class FBWrapper {
 		{
 			// A post counts as a success when the result has "postId", or has "posted" equal to
 			// true; the cast throws if "posted" holds a non-bool value.
-			bool postSuccesss = result.ResultDictionary.ContainsKey("postId") ||
+			bool postSuccess = result.ResultDictionary.ContainsKey("postId") ||
 				(result.ResultDictionary.ContainsKey("posted") && (bool)result.ResultDictionary["posted"] == truth);
 
 			//success, invoke event callback
-			if (postSuccesss) {
+			if (postSuccess) {
 				message = "Success : " + result.RawResult;
 				if (mShareEventCallback != null)
 					mShareEventCallback.Invoke (true);
@@ -247,7 +247,7 @@ public class FBWrapper {
 
 	}
 
-	private static void ShareSeasonalGiftLogin(IResult result) {
+	private static void ShareSeasonalGiftOnLogin(IResult result) {
 
 		if (!string.IsNullOrEmpty(result.RawResult))
 		{

@@ -31,8 +31,8 @@ public class FloatingText : MonoBehaviour {
 
         // The destroy delay matches the fade duration, so the object goes away when the fade ends.
         if(_destroyWhenDone) {
-            DestroyAfterDelay d = gameObject.AddComponent<DestroyAfterDelay>();
-            d._delay = mFadeComp._duration;
+            DestroyAfterDelay destroyAfterDelay = gameObject.AddComponent<DestroyAfterDelay>();
+            destroyAfterDelay._delay = mFadeComp._duration;
         }
     }
 }

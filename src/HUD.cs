@@ -330,8 +330,8 @@ public class HUD : AvUI {
             totalDuration - timeElapsed <= 1) {
 
             mModifierWarningTriggered = true;
-            UiFlicker f = mModifierAnim.GetComponent<UiFlicker>();
-            f.Play();
+            UiFlicker flicker = mModifierAnim.GetComponent<UiFlicker>();
+            flicker.Play();
         }
 
     }

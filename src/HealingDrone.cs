@@ -74,9 +74,9 @@ public class HealingDrone : MonoBehaviour
 	        case DroneState.EXIT:
 	            // Clamped because the exit lerp is in world space and the last frame may
 	            // overshoot.
-	            float animFactor2 = Mathf.Min(mLerpTimer / _exitDuration, 1f);
-                animFactor2 = Mathf.Sin(animFactor2 * Mathf.PI * 0.5f);
-                transform.position = Vector3.Lerp(mDockPos, mExitPos, animFactor2);
+	            float exitAnimFactor = Mathf.Min(mLerpTimer / _exitDuration, 1f);
+                exitAnimFactor = Mathf.Sin(exitAnimFactor * Mathf.PI * 0.5f);
+                transform.position = Vector3.Lerp(mDockPos, mExitPos, exitAnimFactor);
 	            mLerpTimer += Time.deltaTime;
 	            if (mLerpTimer >= _exitDuration)
 	            {

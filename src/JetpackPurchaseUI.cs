@@ -70,11 +70,11 @@ public class JetpackPurchaseUI : AvUI {
 
     void PurchaseItem() {
 
-        CurrencyType t = (CurrencyType)mItem._currencyType;
+        CurrencyType currencyType = (CurrencyType)mItem._currencyType;
 
         // Every currency that is not coins is checked against gems.
         bool canPurchase = false;
-        if(t == CurrencyType.COIN) {
+        if(currencyType == CurrencyType.COIN) {
             canPurchase = InventoryManager.pInstance.GetNumCoins() >= mItem._cost;
 
         } else {
@@ -109,7 +109,7 @@ public class JetpackPurchaseUI : AvUI {
             }
         } else {
 
-            string msg = t == CurrencyType.COIN ? "You do not have enough coins to make this purchase." :
+            string msg = currencyType == CurrencyType.COIN ? "You do not have enough coins to make this purchase." :
                 "You do not have enough gems to make this purchase.";
             Utilities.ShowNotificationDB("Purchase failed!", msg, null);
         }

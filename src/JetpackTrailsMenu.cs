@@ -16,10 +16,10 @@ public class JetpackTrailsMenu : AvUiMenu {
 
         foreach(Item item in items) {
             GameObject go = CreateMenuItem();
-            TrailMenuItem shieldItem = go.GetComponent<TrailMenuItem>();
-            shieldItem.Init(item, this);
+            TrailMenuItem trailItem = go.GetComponent<TrailMenuItem>();
+            trailItem.Init(item, this);
 
-            mMenuItems.Add(shieldItem);
+            mMenuItems.Add(trailItem);
         }
 
     }

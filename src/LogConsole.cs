@@ -139,9 +139,9 @@ internal class LogConsole : MonoBehaviour
 			});
 	}
 
-	public void SetVisible(bool flag)
+	public void SetVisible(bool visible)
 	{
-		mVisible = flag;
+		mVisible = visible;
 	}
 
 	// Records information about a log.

@@ -9,8 +9,8 @@ public class LookAtCamera : MonoBase
     private void Update()
     {
         // look at the camera
-        Vector3 rotation = (_Camera != null) ? -_Camera.transform.forward : -Camera.main.transform.forward;
-        transform.rotation = Quaternion.LookRotation(rotation);
+        Vector3 lookDirection = (_Camera != null) ? -_Camera.transform.forward : -Camera.main.transform.forward;
+        transform.rotation = Quaternion.LookRotation(lookDirection);
 
         // apply offset
         transform.Rotate(_RotationOffset);

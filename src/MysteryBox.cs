@@ -166,7 +166,7 @@ public class MysteryBox : Entity
     protected Modifier GetRandomModifier()
     {
         // Both arguments are ints, so this is the int overload and returns 0 to 99.
-        float randomFloat = UnityEngine.Random.Range(0, 100);
+        float roll = UnityEngine.Random.Range(0, 100);
         float counter = 0;
         ModifierTier[] possibleModifiers = _contents.GetNormalizedProbabilityForTime(GameManager.pInstance.pLevelManager.pElapsedTime);
         // Cumulative walk over the odds. With 75 and 25, draws 0 to 74 pick the first tier and 75
@@ -174,7 +174,7 @@ public class MysteryBox : Entity
         foreach (ModifierTier tier in possibleModifiers)
         {
             counter += tier._probability;
-            if (randomFloat < counter)
+            if (roll < counter)
             {
                 int index = UnityEngine.Random.Range(0, tier._modifiers.Length);
                 return tier._modifiers[index];

@@ -131,9 +131,9 @@ public class Obstacle : Entity
         if (_destroyVfx != null)
         {
             GameObject vfx = Instantiate(_destroyVfx, transform.position, Quaternion.identity);
-            MovingObject movingModifierAnim = vfx.AddComponent<MovingObject>();
-            movingModifierAnim._speed = 0;
-            movingModifierAnim._moveDirection = new Vector3(0, 0, -1);
+            MovingObject movingVfx = vfx.AddComponent<MovingObject>();
+            movingVfx._speed = 0;
+            movingVfx._moveDirection = new Vector3(0, 0, -1);
         }
         if(_destroySfx != null)
         {

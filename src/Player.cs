@@ -135,9 +135,9 @@ public class Player : MonoBase
 
             Vector3 newPosition = Camera.main.ViewportToWorldPoint(viewport);
             // Only y and z of the converted point are kept; world x is always set to 0.
-            Vector3 fixedZPosition = new Vector3(0.0f, newPosition.y, newPosition.z);
+            Vector3 fixedXPosition = new Vector3(0.0f, newPosition.y, newPosition.z);
 
-            transform.position = fixedZPosition;
+            transform.position = fixedXPosition;
 
             return;
         }
@@ -401,9 +401,9 @@ public class Player : MonoBase
         viewport.y = Mathf.Clamp(viewport.y, VIEWPORT_CLAMP_MINY, VIEWPORT_CLAMP_MAXY);
 
         Vector3 newPosition = Camera.main.ViewportToWorldPoint(viewport);
-        Vector3 fixedZPosition = new Vector3(0.0f, newPosition.y, newPosition.z);
+        Vector3 fixedXPosition = new Vector3(0.0f, newPosition.y, newPosition.z);
 
-        transform.position = fixedZPosition;
+        transform.position = fixedXPosition;
     }
 
     public void ActivateAbility()

@@ -137,7 +137,7 @@ public class PlayerData
         GameSaveUtil.SetValue(EQUIPPED_JETPACK_KEY, mEquippedJetpack);
     }
 
-    public void SetFirstTimeLauched(bool launched)
+    public void SetFirstTimeLaunched(bool launched)
     {
         mFirstTimeLaunched = launched;
         GameSaveUtil.SetValue(FIRST_TIME_LAUNCHED_KEY, mFirstTimeLaunched);

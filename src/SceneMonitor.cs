@@ -24,7 +24,7 @@ public class SceneMonitor : MonoBase
 	}
 
 
-	void SceneManager_sceneLoaded (Scene arg0, LoadSceneMode arg1)
+	void SceneManager_sceneLoaded (Scene scene, LoadSceneMode mode)
 	{
 		string sceneName = SceneManager.GetActiveScene().name;
 

@@ -52,16 +52,16 @@ public class SeasonalGift : AvUI
     {
         if (success)
         {
-            bool alreadyRewared = false;
+            bool alreadyRewarded = false;
             object value = GameSaveUtil.GetValue(SEASONAL_GIFT_REWARDED_KEY);
             // A missing key means the reward has never been granted.
             if (value != null)
             {
-                alreadyRewared = (bool)value;
+                alreadyRewarded = (bool)value;
             }
 
             // Shares after the first reward grant nothing and leave this dialog open.
-            if (!alreadyRewared)
+            if (!alreadyRewarded)
             {
                 GameObject seasonalRewardObj = GameObject.Instantiate(_seasonalRewardDB.gameObject);
                 SeasonalRewardDialog seasonalReward = seasonalRewardObj.GetComponent<SeasonalRewardDialog>();

@@ -139,9 +139,9 @@ public class SettingsScreen : AvUI
 
 	public void OnSliderChange()
 	{
-		float val = Utilities.Remap(mSliderJoystickSensitivity.value, mSliderJoystickSensitivity.minValue, mSliderJoystickSensitivity.maxValue,
+		float sensitivity = Utilities.Remap(mSliderJoystickSensitivity.value, mSliderJoystickSensitivity.minValue, mSliderJoystickSensitivity.maxValue,
 									PlayerData.pInstance.pMinJoystickSensitivity, PlayerData.pInstance.pMaxJoystickSensitivity);
-		PlayerData.pInstance.UpdateJoystickSensitivity(val);
+		PlayerData.pInstance.UpdateJoystickSensitivity(sensitivity);
 	}
 
 	/// <summary>

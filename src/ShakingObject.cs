@@ -24,10 +24,10 @@ public class ShakingObject : MonoBehaviour
 		{
 			if (mTimer <= _duration)
 			{
-				Vector3 randomAmount = mInitialPos;
-				randomAmount.x += Random.insideUnitSphere.x * _intensity;
-				randomAmount.z += Random.insideUnitSphere.z * _intensity;
-				transform.localPosition = randomAmount;
+				Vector3 shakenPos = mInitialPos;
+				shakenPos.x += Random.insideUnitSphere.x * _intensity;
+				shakenPos.z += Random.insideUnitSphere.z * _intensity;
+				transform.localPosition = shakenPos;
 
                 //  shaking is time-scale independent
                 if (_timeScaleIndependent)

@@ -44,7 +44,7 @@ public class StoryScreen : AvUI
 			} else {
 				// Marked before raising the end event and closing, so listeners already see the
 				// flag set.
-				PlayerData.pInstance.SetFirstTimeLauched(true);
+				PlayerData.pInstance.SetFirstTimeLaunched(true);
 
 				if(_onStoryComicEnds != null) {
 					_onStoryComicEnds();

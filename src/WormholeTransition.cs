@@ -195,13 +195,13 @@ public class WormholeTransition : MonoBase
                         mWormholeStreaks.transform.position = Vector3.Lerp(mStreaksActualPos, mStreaksTargetPos.position, mTravelTimer / _travelDuration);
                         mWormholeCylinder.transform.position = Vector3.Lerp(mCylinderActualPos, mCylinderTargetPos.position, mTravelTimer / _travelDuration);
 
-                        Color color1 = mWormholeCylinder.material.color;
-                        color1.a = Mathf.Lerp(1f, 0f, mTravelTimer / _travelDuration);
-                        mWormholeCylinder.material.color = color1;
+                        Color cylinderColor = mWormholeCylinder.material.color;
+                        cylinderColor.a = Mathf.Lerp(1f, 0f, mTravelTimer / _travelDuration);
+                        mWormholeCylinder.material.color = cylinderColor;
                         
-                        Color color2 = _bgRenderer.material.color;
-                        color2.a = Mathf.Lerp(0f, mBgActualAlpha, mTravelTimer / _travelDuration);
-                        _bgRenderer.material.color = color2;
+                        Color bgColor = _bgRenderer.material.color;
+                        bgColor.a = Mathf.Lerp(0f, mBgActualAlpha, mTravelTimer / _travelDuration);
+                        _bgRenderer.material.color = bgColor;
                     }
 
                     mTravelTimer += Time.deltaTime;
