@@ -96,8 +96,7 @@ public class AvUI : MonoBase
 	{
 		// The type must match exactly; subclasses of T are not found.
 		UIBehaviour widget = mWidgets.Find(x=>x.name == name && x.GetType() == typeof(T));
-		var result = (T)Convert.ChangeType(widget, typeof(T));
-		return result;
+		return (T)Convert.ChangeType(widget, typeof(T));
 	}
 
 	public void SetVisible(bool visibility, bool toggleRayCast = true)
@@ -110,7 +109,7 @@ public class AvUI : MonoBase
 			{
 				// With toggleRayCast false, raycast blocking is left unchanged, so a hidden screen
 				// can still catch touches.
-				mCanvasGroup.blocksRaycasts = visibility ? true : false;
+				mCanvasGroup.blocksRaycasts = visibility;
 			}
 		}
 	}

@@ -99,8 +99,7 @@ public class CheatsUI : MonoBehaviour
 			GameObject boxObj = GameObject.Instantiate(_mysteryBox.gameObject, spawnPosition, Quaternion.identity);
 			boxObj.transform.parent = EntitySpawner.pParentTransform;
 			MysteryBox box = boxObj.GetComponent<MysteryBox>();	
-			Vector3 randomSpawnPosition = _entityManager._spawnArea._centerSpawnPosition;	
-			boxObj.transform.position = randomSpawnPosition;
+			boxObj.transform.position = _entityManager._spawnArea._centerSpawnPosition;
 			// Init must run before OnEntitySpawn so the manager receives a box that already holds
 			// its modifier.
 			box.Init(selectedModifier);
@@ -125,8 +124,7 @@ public class CheatsUI : MonoBehaviour
 				GameObject entityObj = GameObject.Instantiate (selectedEntity.gameObject, spawnPosition, Quaternion.identity);
 				entityObj.transform.parent = EntitySpawner.pParentTransform;
 				Entity entityInst = entityObj.GetComponent <Entity> ();	
-				Vector3 randomSpawnPosition = _entityManager._spawnArea._centerSpawnPosition;	
-				entityObj.transform.position = randomSpawnPosition;
+				entityObj.transform.position = _entityManager._spawnArea._centerSpawnPosition;
 				entityInst.Init();
 				_entityManager.OnEntitySpawn(entityInst, true);
 			}
@@ -164,8 +162,7 @@ public class CheatsUI : MonoBehaviour
 			GameObject coinObj = GameObject.Instantiate(_coinChest.gameObject, spawnPosition, Quaternion.identity);
 			coinObj.transform.parent = EntitySpawner.pParentTransform;
 			CoinChest coinChest = coinObj.GetComponent<CoinChest>();	
-			Vector3 randomSpawnPosition = _entityManager._spawnArea._centerSpawnPosition;	
-			coinObj.transform.position = randomSpawnPosition;
+			coinObj.transform.position = _entityManager._spawnArea._centerSpawnPosition;
 			coinChest._coinValue = System.Int32.Parse (mCoinCount);
 			coinChest.Init();
 			_entityManager.OnEntitySpawn(coinChest, true);

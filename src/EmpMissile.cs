@@ -63,12 +63,10 @@ public class EmpMissile : Obstacle
         {
             case EmpMissileState.ALIGNING:
             {
-                Vector3 movementVector = transform.position;
                 // Slides to the centre lane (x = 0), 2.3 units nearer in z. Lerp clamps t, so it
                 // stops at the target after 0.15 s.
                 Vector3 alignTarget = new Vector3(0, mStartPos.y, mStartPos.z + ALIGN_POSITION_OFFSET_Z);
-                movementVector = Vector3.Lerp(mStartPos, alignTarget, mTimer / ALIGN_DURATION);
-                transform.position = movementVector;
+                transform.position = Vector3.Lerp(mStartPos, alignTarget, mTimer / ALIGN_DURATION);
                 break;
             }
             case EmpMissileState.TARGETING:

@@ -170,9 +170,6 @@ public class FBWrapper {
 
 	private static void HandleShareResult (IResult result){
 
-		// Compared against the unboxed "posted" flag.
-		bool truth = true;
-
 		string message =null;
 
 		if (result != null)
@@ -180,7 +177,7 @@ public class FBWrapper {
 			// A post counts as a success when the result has "postId", or has "posted" equal to
 			// true; the cast throws if "posted" holds a non-bool value.
 			bool postSuccess = result.ResultDictionary.ContainsKey("postId") ||
-				(result.ResultDictionary.ContainsKey("posted") && (bool)result.ResultDictionary["posted"] == truth);
+				(result.ResultDictionary.ContainsKey("posted") && (bool)result.ResultDictionary["posted"]);
 
 			//success, invoke event callback
 			if (postSuccess) {

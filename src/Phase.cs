@@ -36,7 +36,7 @@ public class Phase : Skill
             time += Time.deltaTime / _phaseChangeDuration;
             Color currentMaterialColor = pSuitObject.GetComponentInChildren<SkinnedMeshRenderer>().material.color;
             // RGB is pulled to white along with the alpha.
-            Color targetColor = Color.Lerp(currentMaterialColor, new Color(1f, 1f, 1f, alphaValue), time * _phaseChangeSpeed); ;
+            Color targetColor = Color.Lerp(currentMaterialColor, new Color(1f, 1f, 1f, alphaValue), time * _phaseChangeSpeed);
             pSuitObject.GetComponentInChildren<SkinnedMeshRenderer>().material.color = targetColor;
             yield return null;
         }

@@ -37,7 +37,7 @@ public class ShakingObject : MonoBehaviour
                 //  shaking is time-scale dependent
                 else
                 {
-				    mTimer += Time.deltaTime;;
+				    mTimer += Time.deltaTime;
                 }
 			}
 			else

@@ -62,7 +62,7 @@ public class SquidInkEffect : MonoBehaviour
             if (Input.GetMouseButtonDown(0) && GameManager.pInstance.pCurrentGameState != GameState.PAUSED)
             {
                 List<RectTransform> inkRects = _inkBlotchRects.FindAll(
-                    x => { bool    enabled = true; return x.gameObject.activeSelf == enabled; }
+                    x => x.gameObject.activeSelf
                 );
 
                 foreach (RectTransform inkRect in inkRects)
